@@ -1,0 +1,11 @@
+using UnityEngine;
+using Spine;
+using Spine.Unity;
+
+/// <summary>
+/// Empty component with no fields or behaviour.
+/// </summary>
+public class ZuperUpgradeUI : MonoBehaviour
+{
+    
+}
