@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using MathTools;
+using static MathTools;
 
 /// <summary>
 /// Breadth-first search over an int grid. It spreads out from the finish until it reaches the

@@ -4,6 +4,8 @@ public class CopyInitialConfigs : MonoBehaviour
 {
     void Awake()
     {
+        CopyLevelsConfig(Application.persistentDataPath + "/Config/Levels/");
+        CopyQuestsConfig(Application.persistentDataPath + "/Config/Quests/");
     }
 
     /// <summary>

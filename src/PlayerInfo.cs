@@ -61,3 +61,11 @@ public class TestMaps
 {
     public int numberOfLevelsOpen;
 }
+
+[System.Serializable]
+public class Maps
+{
+    public List<int> open;
+    public List<int> completed;
+    public List<string> stars;
+}

@@ -234,8 +234,8 @@ public class SoundManager : MonoBehaviour
         }
         else
         {
-            PlayCloseUI();
             soundEffect = 1;
+            PlayCloseUI();
             PlayerPrefs.SetInt("SoundEffect", soundEffect);
         }
 

@@ -54,11 +54,12 @@ public class TestCameraDrag : MonoBehaviour
             }
         }
 
-        // swipe stays set until a later release under 50 pixels clears it. The move applies every
-        // frame, even during the next drag.
+        // The flick slows as SmoothTimer runs smoothInertia down and stops at 0, or sooner when a
+        // later release under 50 pixels clears swipe. It moves every frame, even during a new drag.
         if (swipe)
         {
             Swipe();
+            SmoothTimer();
         }
     }
 

@@ -124,9 +124,8 @@ public class UI_Manager_script : MonoBehaviour
 
     private void Update()
     {
-        // GetKey is true on every frame the key is held, so this open path, including its sound
-        // and fade, runs once per frame while Escape stays down.
-        if(Input.GetKey(KeyCode.Escape))
+        // Once per press of Escape.
+        if(Input.GetKeyDown(KeyCode.Escape))
         {
             // The pause menu will not open over a pop-up that LevelController has flagged.
             if (!LevelController.ins.isMenuPopUp)
@@ -223,11 +222,11 @@ public class UI_Manager_script : MonoBehaviour
             // Counts a loss for difficulty before reloading the active scene by build index.
             case "Retry":
                 DifficultyManager.ins.IncreaseCountLose();
-                GAManager.ins.LevelRestart(MapController.mapNumber, MapController.levelNumberVase);
+                FBAManager.ins.LevelRestart(MapController.mapNumber, MapController.levelNumberVase);
                 SceneManager.LoadScene(SceneManager.GetActiveScene().buildIndex);
                 break;
             case "BackToMapAfterStart":
-                GAManager.ins.LevelQuit(MapController.mapNumber, MapController.levelNumberVase);
+                FBAManager.ins.LevelQuit(MapController.mapNumber, MapController.levelNumberVase);
                 // The flag is set before LoadScene, which in single mode completes later, so the
                 // map scene can read it.
                 PlayerInfoManager.ins.isBackToMap = true;
@@ -240,7 +239,7 @@ public class UI_Manager_script : MonoBehaviour
                 break;
             // The before-start path reports the level as not started rather than quit.
             case "BackToMapBeforeStart":
-                GAManager.ins.LevelNotStarted(MapController.mapNumber, MapController.levelNumberVase);
+                FBAManager.ins.LevelNotStarted(MapController.mapNumber, MapController.levelNumberVase);
                 PlayerInfoManager.ins.isBackToMap = true;
                 SceneManager.LoadScene("_MainMap");
                 break;
@@ -283,7 +282,7 @@ public class UI_Manager_script : MonoBehaviour
     /// </summary>
     public void RetryFail()
     {
-        GAManager.ins.LevelRestart(MapController.mapNumber, MapController.levelNumberVase);
+        FBAManager.ins.LevelRestart(MapController.mapNumber, MapController.levelNumberVase);
         SceneManager.LoadScene(SceneManager.GetActiveScene().buildIndex);
     }
 
@@ -929,6 +928,11 @@ public class UI_Manager_script : MonoBehaviour
         // Runs for both values, so the shop always reopens on the mana tab and manaItemsPanel is
         // left active after closing.
         SetUpShopMenu("mana");
+    }
+
+    void SetMenuIsActiveFase()
+    {
+        LevelController.ins.isMenuPopUp = false;
     }
 
     public void OpenMenuFromShop(string type)

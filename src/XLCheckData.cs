@@ -489,7 +489,7 @@ public class XLCheckData : MonoBehaviour
 
 
     /// Recreate Map Database for new player or user connected on a new mobile
-    private void ReCreateMap(int mapNumber)
+    public void ReCreateMap(int mapNumber)
     {
         Debug.Log("ReCreateMap");
         if (!XLCloudFeatures.IsGamerLoggedIn())
@@ -572,7 +572,7 @@ public class XLCheckData : MonoBehaviour
         });
     }
     
-    private void CopyLastLevelPlayed()
+    public void CopyLastLevelPlayed()
     {
         
         if (!XLCloudFeatures.IsGamerLoggedIn())
@@ -616,7 +616,7 @@ public class XLCheckData : MonoBehaviour
             }
         });
     }
-    private void CopyZZLevelData()
+    public void CopyZZLevelData()
     {
         if (!XLCloudFeatures.IsGamerLoggedIn())
             return;/// I can not do more action without being authentified

@@ -306,6 +306,20 @@ public static class XLLoginFeatures
         {
             return;
         }
+
+        XLCloudFeatures.cloud.Logout(XLCloudFeatures.gamer).Catch((Exception exception) =>
+        {
+            // An error occurred, display it in the console
+            Debug.LogError("LoginFeatures Logout " + exception);
+        }).Done((Done result) =>
+        {
+            Debug.Log("XLLoginFeatures Logout success");
+            XLCloudFeatures.gamer = null;
+            if (GamerLoggedOut != null)
+            {
+                GamerLoggedOut();
+            }
+        });
     }
 
     /// <summary>Called after a successful login</summary>

@@ -1,0 +1,203 @@
+// Stand-in for the Unity engine (GameObject, Component, Behaviour, MonoBehaviour, Transform, RectTransform):
+// objects holding components, active state, parenting, and the coroutine/Invoke calls of MonoBehaviour.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public sealed class GameObject : Object
+    {
+        public string tag = "Untagged";
+        internal bool m_active = true;
+        internal bool m_keep;
+        internal bool m_asset;
+        internal readonly List<Component> components = new List<Component>();
+        public Transform transform { get; internal set; }
+
+        public GameObject() : this("New Game Object") { }
+        public GameObject(string name, params Type[] components)
+        {
+            m_name = name;
+            transform = new Transform { m_go = this };
+            this.components.Add(transform);
+            EngineHost.objects.Add(this);
+            foreach (Type t in components) AddComponent(t);
+        }
+
+        public GameObject gameObject { get { return this; } }
+        public bool activeSelf { get { return m_active; } }
+        public bool activeInHierarchy { get { return m_active && (transform.m_parent == null || transform.m_parent.gameObject.activeInHierarchy); } }
+
+        public void SetActive(bool value)
+        {
+            if (m_active == value) return;
+            bool was = activeInHierarchy;
+            m_active = value;
+            if (was != activeInHierarchy) EngineHost.ActiveChanged(this, !was);
+        }
+
+        public bool CompareTag(string t) { return tag == t; }
+
+        public T GetComponent<T>()
+        {
+            foreach (Component c in components) if (c is T t) return t;
+            return default(T);
+        }
+        public Component GetComponent(Type type)
+        {
+            foreach (Component c in components) if (type.IsInstanceOfType(c)) return c;
+            return null;
+        }
+        public T[] GetComponents<T>() { return GetComponentsInChildren<T>(true, false).ToArray(); }
+        public T GetComponentInChildren<T>(bool includeInactive = false)
+        {
+            List<T> all = GetComponentsInChildren<T>(includeInactive, true);
+            return all.Count > 0 ? all[0] : default(T);
+        }
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return GetComponentsInChildren<T>(includeInactive, true).ToArray(); }
+        List<T> GetComponentsInChildren<T>(bool includeInactive, bool deep)
+        {
+            List<T> found = new List<T>();
+            if (!includeInactive && !activeInHierarchy) return found;
+            foreach (Component c in components) if (c is T t) found.Add(t);
+            if (deep) foreach (Transform child in transform.m_children) found.AddRange(child.gameObject.GetComponentsInChildren<T>(includeInactive, true));
+            return found;
+        }
+
+        public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
+        public Component AddComponent(Type type)
+        {
+            foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
+                foreach (Type needed in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
+                    if (needed != null && GetComponent(needed) == null) AddComponent(needed);
+            Component c = AddRaw(type);
+            if (c is MonoBehaviour b) EngineHost.Added(b);
+            return c;
+        }
+
+        /// <summary>Adds a component without waking it; a RectTransform replaces the Transform.</summary>
+        internal Component AddRaw(Type type)
+        {
+            Component c = (Component)Activator.CreateInstance(type);
+            c.m_go = this;
+            if (c is Transform t)
+            {
+                Transform old = transform;
+                t.localPosition = old.localPosition; t.localRotation = old.localRotation; t.localScale = old.localScale;
+                t.m_parent = old.m_parent;
+                if (t.m_parent != null) t.m_parent.m_children[t.m_parent.m_children.IndexOf(old)] = t;
+                t.m_children.AddRange(old.m_children);
+                foreach (Transform child in t.m_children) child.m_parent = t;
+                components[0] = transform = t;
+                old.m_destroyed = true;
+                return t;
+            }
+            components.Add(c);
+            if (c is MonoBehaviour b) EngineHost.behaviours.Add(b);
+            return c;
+        }
+
+        /// <summary>First active object with that name, in creation order.</summary>
+        public static GameObject Find(string name)
+        {
+            foreach (GameObject go in EngineHost.objects)
+                if (!go.m_destroyed && go.m_name == name && go.activeInHierarchy) return go;
+            return null;
+        }
+    }
+
+    public class Component : Object
+    {
+        internal GameObject m_go;
+        public GameObject gameObject { get { return m_go; } }
+        public Transform transform { get { return m_go.transform; } }
+        public string tag { get { return m_go.tag; } set { m_go.tag = value; } }
+        public bool CompareTag(string t) { return m_go.tag == t; }
+        public T GetComponent<T>() { return m_go.GetComponent<T>(); }
+        public Component GetComponent(Type type) { return m_go.GetComponent(type); }
+        public T[] GetComponents<T>() { return m_go.GetComponents<T>(); }
+        public T GetComponentInChildren<T>(bool includeInactive = false) { return m_go.GetComponentInChildren<T>(includeInactive); }
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return m_go.GetComponentsInChildren<T>(includeInactive); }
+    }
+
+    public class Behaviour : Component
+    {
+        internal bool m_enabled = true;
+        public bool enabled
+        {
+            get { return m_enabled; }
+            set { if (m_enabled != value) { m_enabled = value; if (this is MonoBehaviour b) EngineHost.EnabledChanged(b); } }
+        }
+    }
+
+    public class MonoBehaviour : Behaviour
+    {
+        internal bool awoken, started, isOn;
+
+        public Coroutine StartCoroutine(IEnumerator routine) { return EngineHost.StartCoroutine(this, routine); }
+        public void StopCoroutine(Coroutine routine) { if (routine != null) EngineHost.Finish(routine); }
+        public void StopCoroutine(IEnumerator routine) { EngineHost.coroutines.FindAll(c => c.owner == this && c.root == routine).ForEach(EngineHost.Finish); }
+        public void StopAllCoroutines() { EngineHost.coroutines.FindAll(c => c.owner == this).ForEach(EngineHost.Finish); }
+
+        public void Invoke(string methodName, float time) { EngineHost.AddInvoke(this, methodName, time, -1f); }
+        public void InvokeRepeating(string methodName, float time, float repeatRate) { EngineHost.AddInvoke(this, methodName, time, repeatRate); }
+        public void CancelInvoke() { EngineHost.invokes.RemoveAll(i => i.owner == this); }
+        public void CancelInvoke(string methodName) { EngineHost.invokes.RemoveAll(i => i.owner == this && i.method == methodName); }
+        public bool IsInvoking(string methodName) { return EngineHost.invokes.Exists(i => i.owner == this && i.method == methodName); }
+    }
+
+    public enum Space { World, Self }
+
+    public class Transform : Component
+    {
+        internal Transform m_parent;
+        internal readonly List<Transform> m_children = new List<Transform>();
+        public Vector3 localPosition;
+        public Quaternion localRotation = Quaternion.identity;
+        public Vector3 localScale = Vector3.one;
+
+        /// <summary>World position: the parent's position plus localPosition (no rotation or scale).</summary>
+        public Vector3 position
+        {
+            get { return m_parent == null ? localPosition : m_parent.position + localPosition; }
+            set { localPosition = m_parent == null ? value : value - m_parent.position; }
+        }
+        public Quaternion rotation { get { return localRotation; } set { localRotation = value; } }
+        public Transform parent { get { return m_parent; } set { SetParent(value); } }
+        public Transform root { get { return m_parent == null ? this : m_parent.root; } }
+        public int childCount { get { return m_children.Count; } }
+        public Transform GetChild(int index) { return m_children[index]; }
+
+        public void SetParent(Transform p) { SetParent(p, true); }
+        public void SetParent(Transform p, bool worldPositionStays)
+        {
+            bool was = m_go.activeInHierarchy;
+            Vector3 world = position;
+            m_parent?.m_children.Remove(this);
+            m_parent = p;
+            p?.m_children.Add(this);
+            if (worldPositionStays) position = world;
+            if (was != m_go.activeInHierarchy) EngineHost.ActiveChanged(m_go, !was);
+        }
+
+        /// <summary>Child by name, or by a path of names separated by '/'.</summary>
+        public Transform Find(string n)
+        {
+            Transform t = this;
+            foreach (string part in n.Split('/'))
+            {
+                t = t.m_children.Find(c => c.name == part);
+                if (t == null) return null;
+            }
+            return t;
+        }
+
+        /// <summary>Moves by translation (no rotation, so both spaces agree).</summary>
+        public void Translate(Vector3 translation, Space relativeTo = Space.Self) { position += translation; }
+    }
+
+    public sealed class RectTransform : Transform
+    {
+    }
+}
