@@ -157,6 +157,10 @@ public static class Scenes
         sound.jarAudio = Audio("Jar", go.transform);
         sound.timeToSwichMusic = 0.05f;
         Placeholders(sound);
+        // The music source holds the map music and plays on awake, as the editor's source does.
+        sound.musicSource.clip = sound.mapMusic;
+        sound.musicSource.outputAudioMixerGroup = sound.greenMapMixer;
+        sound.musicSource.Play();
     }
 
     #endregion

@@ -203,7 +203,8 @@ public class PlayerInfoManager : MonoBehaviour
         playerInfo.info.zzLevelData.whiteLvl = defaultData.info.zzLevelData.whiteLvl;
         playerInfo.info.zzLevelData.brownLvl = defaultData.info.zzLevelData.brownLvl;
 
-        playerInfo.info.maps = defaultData.info.maps;
+        // A copy: progress added to the live maps must not reach the default asset.
+        playerInfo.info.maps = JsonUtility.FromJson<Info>(JsonUtility.ToJson(defaultData.info)).maps;
     }
 
     public void UpdateMana(int value)

@@ -23,7 +23,7 @@ public class XLController : MonoBehaviour
         Init();
     }
 
-    private void Init(){
+    public void Init(){
         Debug.Log("XLController Init");
         // Runs before the connection check, so the map is set up even when offline.
         UpdateTheMainMap();

@@ -50,7 +50,9 @@ public class XLManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Acts once each time the connection comes back: a game that started offline signs in then.
+    /// Acts once each time the connection comes back: a game that started offline signs in then;
+    /// a gamer still logged in gets what was saved offline copied up. A login ends after
+    /// XLController woke the map, so the flow its flag leaves pending runs once the flag is set.
     /// </summary>
     void Update()
     {
@@ -59,13 +61,16 @@ public class XLManager : MonoBehaviour
         {
             Debug.Log("XLManager connection is back");
             Login();
-            if (loginAsFacebook)
-            {
-                loginAsFacebook = false;
-                FBManager.ins.Login();
-            }
+        }
+        else if (online && !wasOnline && XLCloudFeatures.IsGamerLoggedIn() && PlayerPrefs.GetInt("WasOffline") == 1)
+        {
+            Debug.Log("Copy Data after connect to the internet");
+            CopyDataFunction();
+            PlayerPrefs.SetInt("WasOffline", 0);
         }
         wasOnline = online;
+        if (online && (loginAsAnonymous || loginAsFacebook))
+            XLController.ins.Init();
     }
 
     public bool CheckConnection()

@@ -125,6 +125,9 @@ public class ZZHelperZoonyAnimation : MonoBehaviour
                 }
                 break;
         }
+        // Initialize(true) replaced the animation state, so the white Zuper's handler is added
+        // again to the new state, as HandleEvent does.
+        StartEventWhiteZuper();
         // From now on, StartAnimation skips the startup animation.
         isEnable = true;
     }

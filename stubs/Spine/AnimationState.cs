@@ -93,6 +93,13 @@ namespace Spine
             }
         }
 
+        /// <summary>The animations of the tracks, as Spine prints them.</summary>
+        public override string ToString()
+        {
+            string names = string.Join(", ", tracks.FindAll(t => t != null));
+            return names.Length == 0 ? "<none>" : names;
+        }
+
         Animation Find(string animationName)
         {
             return data.FindAnimation(animationName) ?? throw new ArgumentException("Animation not found: " + animationName, "animationName");
@@ -116,5 +123,7 @@ namespace Spine
             Loop = loop;
             this.delay = delay;
         }
+
+        public override string ToString() { return Animation.Name; }
     }
 }
