@@ -96,7 +96,7 @@ public static class Commands
                 Frames(1);
                 break;
             case "show":
-                Show(Find(w[1]));
+                Show(Find(string.Join(" ", w.Skip(1))));
                 break;
             case "online":
             case "offline":

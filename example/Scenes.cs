@@ -89,6 +89,7 @@ public static class Scenes
         ui.zzHelperZoony.blueZuper = Helper("Color_D");
         ui.zzHelperZoony.greenZuper = Helper("Color_A");
         ui.zzHelperZoony.whiteZuper = Helper("Color_E");
+        ui.zzHelperZoony.whiteZuper.zzShowAnimation = "ZZShowMulti";
         ui.zzHelperZoony.brownZuper = Helper("Color_F");
         ui.zzHelperZoony.purpleZuper = Helper("Color_C");
 

@@ -57,13 +57,26 @@ public class MapTests : GameTest
         for (int i = 0; i < 6; i++)
         {
             Do("click ArrowRight Button.onClick");
-            Assert.Equal("ZZShow", helper.AnimationName);
+            Assert.StartsWith("ZZShow", helper.AnimationName);
             skins.Add(helper.Skeleton.Skin.Name);
         }
         Do("click ArrowLeft Button.onClick");
         skins.Add(helper.Skeleton.Skin.Name);
         Assert.Equal(new[] { "Color_D", "Color_A", "Color_E", "Color_F", "Color_C", "Color_B", "Color_C" }, skins);
         Assert.Equal(new[] { "R2L", "R2L", "L2R", "R2L", "R2L", "R2L", "R2L", "R2L", "R2L", "L2R" }, Find<Animator>("ZuperUpgradePanel").triggers);
+    }
+
+    // The white Zuper shown on the panel swaps to its multicolour skin and back on its event; red does not.
+    [Fact]
+    public void WhiteZuperOnThePanelTogglesItsMultiColourSkin()
+    {
+        SkeletonAnimation helper = Find<SkeletonAnimation>("ZZHelper");
+        Do("click ZuperUpgradePanel ZuperAnimationEventController.PlayAnimation", "wait 1.2");
+        Assert.Equal("Color_B", helper.Skeleton.Skin.Name);
+        Do("click ArrowRight Button.onClick", "click ArrowRight Button.onClick", "click ArrowRight Button.onClick", "wait 0.6");
+        Assert.Equal("Color_Multi", helper.Skeleton.Skin.Name);
+        Do("wait 0.6");
+        Assert.Equal("Color_E", helper.Skeleton.Skin.Name);
     }
 
     // Job 23: the map opens on the last map played, camera there, with the Facebook state.
