@@ -217,7 +217,7 @@ public static class Commands
         if (value is IEnumerable list)
             return "[" + string.Join(", ", list.Cast<object>().Select(v => Format(v, depth + 1))) + "]";
         Type type = value.GetType();
-        if (type.IsPrimitive || type.IsEnum || !type.IsSerializable || type.Namespace == "UnityEngine" || depth > 5)
+        if (type.IsPrimitive || type.IsEnum || !type.IsDefined(typeof(SerializableAttribute), false) || type.Namespace == "UnityEngine" || depth > 5)
             return value.ToString();
         return "{" + string.Join(", ", InspectorFields(type).Select(x => x.Name + "=" + Format(x.GetValue(value), depth + 1))) + "}";
     }

@@ -12,7 +12,6 @@ public class PanelBGFade : MonoBehaviour
     {
         // A fade-in cancels a switch-off still pending from a fade-out.
         CancelInvoke("TurnOff");
-        gameObject.SetActive(true);
         GetComponent<Animator>().SetTrigger("FadeIn");
     }
 

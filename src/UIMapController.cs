@@ -8,7 +8,7 @@ public class UIMapController : MonoBehaviour
     public static UIMapController ins;
 
     /// <summary>
-    /// 0 to 5, the Zuper shown in the upgrade panel (ZZHelperZoonyAnimation colour index + 1).
+    /// 0 to 5, the Zuper shown in the upgrade panel; the helper's colour number is this + 1.
     /// </summary>
     public int indexOfZuperInUpgradePanel;
 

@@ -18,8 +18,8 @@ public class XLManager : MonoBehaviour
     public bool loginAsAnonymous;
     public bool loginAsFacebook;
     /// <summary>
-    /// Set when the game started offline. A resumed session clears it after copying the offline
-    /// data.
+    /// Set when a login found no connection. The session resumed once it is back clears it and
+    /// copies up what was saved offline.
     /// </summary>
     public bool xtraLiftNotInit;
 
@@ -36,7 +36,7 @@ public class XLManager : MonoBehaviour
         }
         else if (ins != this)
         {
-            // The kept instance is already signed in, so a copy does nothing more.
+            // The kept instance has already started the login, so a copy stops here.
             Destroy(gameObject);
             return;
         }
@@ -297,7 +297,7 @@ public class XLManager : MonoBehaviour
     private void PushMap(int mapIndex)
     {
         Debug.Log("XLManager PushMap " + (mapIndex + 1));
-        if (CheckConnection() && XLCloudFeatures.IsGamerLoggedIn())
+        if (CheckConnection())
             XLCheckData.ins.ReCreateMap(mapIndex);
     }
 

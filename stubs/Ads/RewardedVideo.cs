@@ -1,18 +1,15 @@
 // Stand-in for the rewarded-video ad service: shows a placement and reports whether the viewer
 // watched it to the end, as the host says through nextWatched (closed early when nothing is said).
 using System;
-using System.Collections.Generic;
 
 namespace Ads
 {
     public static class RewardedVideo
     {
         public static bool nextWatched;
-        public static List<string> shown = new List<string>();
 
         public static void Show(string placement, Action<bool> onClosed)
         {
-            shown.Add(placement);
             bool watched = nextWatched;
             nextWatched = false;
             Console.WriteLine("[Ads] rewarded video " + placement + (watched ? " watched" : " closed early"));

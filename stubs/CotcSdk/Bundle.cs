@@ -34,12 +34,6 @@ namespace CotcSdk
             set { ((JObject)token)[key] = value.token; }
         }
 
-        public Bundle this[int index]
-        {
-            get { return token is JArray a && index < a.Count ? new Bundle(a[index]) : Empty; }
-            set { ((JArray)token)[index] = value.token; }
-        }
-
         public bool Has(string key) { return token is JObject o && o.ContainsKey(key); }
 
         public Dictionary<string, Bundle> AsDictionary()
@@ -73,8 +67,6 @@ namespace CotcSdk
         public static implicit operator Bundle(int value) { return new Bundle(value); }
         public static implicit operator Bundle(bool value) { return new Bundle(new JValue(value)); }
         public static implicit operator Bundle(string value) { return new Bundle(value); }
-        public static implicit operator int(Bundle b) { return b.AsInt(); }
-        public static implicit operator bool(Bundle b) { return b.AsBool(); }
         /// <summary>A value's text; an object or a list reads as its JSON, so it logs whole.</summary>
         public static implicit operator string(Bundle b) { return b.token is JValue ? b.AsString() : b.ToString(); }
     }

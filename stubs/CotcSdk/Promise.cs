@@ -54,12 +54,10 @@ namespace CotcSdk
     /// <summary>The answer of a request that returns no value.</summary>
     public class Done
     {
-        public bool Successful;
         readonly Bundle serverData;
 
         internal Done(Bundle serverData)
         {
-            Successful = true;
             this.serverData = serverData;
         }
 

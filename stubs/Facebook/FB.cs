@@ -41,7 +41,7 @@ namespace Facebook.Unity
                 account = picked;
                 AccessToken.CurrentAccessToken = new AccessToken("fb_" + picked, "token_" + picked);
             }
-            callback(new Result { Cancelled = picked == null, AccessToken = picked == null ? null : AccessToken.CurrentAccessToken });
+            callback(new Result());
         }
 
         public static void LogOut()
@@ -96,13 +96,9 @@ namespace Facebook.Unity
     {
         string Error { get; }
         IDictionary<string, object> ResultDictionary { get; }
-        bool Cancelled { get; }
     }
 
-    public interface ILoginResult : IResult
-    {
-        AccessToken AccessToken { get; }
-    }
+    public interface ILoginResult : IResult { }
 
     public interface IGraphResult : IResult { }
 
@@ -110,7 +106,5 @@ namespace Facebook.Unity
     {
         public string Error { get; set; }
         public IDictionary<string, object> ResultDictionary { get; set; }
-        public bool Cancelled { get; set; }
-        public AccessToken AccessToken { get; set; }
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for the Spine runtime (spine-csharp): AnimationState plays animations on tracks,
-// queues entries, and raises Start, Complete and the keyed events as its time advances.
+// queues entries, and raises Complete and the keyed events as its time advances.
 using System;
 using System.Collections.Generic;
 
@@ -10,7 +10,6 @@ namespace Spine
         public delegate void TrackEntryDelegate(TrackEntry trackEntry);
         public delegate void TrackEntryEventDelegate(TrackEntry trackEntry, Event e);
 
-        public event TrackEntryDelegate Start;
         public event TrackEntryDelegate Complete;
         public event TrackEntryEventDelegate Event;
 
@@ -26,7 +25,6 @@ namespace Spine
             while (tracks.Count <= trackIndex)
                 tracks.Add(null);
             tracks[trackIndex] = entry;
-            Start?.Invoke(entry);
             return entry;
         }
 
@@ -88,7 +86,6 @@ namespace Spine
                 {
                     tracks[i] = next;
                     next.TrackTime = now - next.delay;
-                    Start?.Invoke(next);
                 }
             }
         }

@@ -29,7 +29,6 @@ namespace UnityEngine
             if (clip != null) played.Add(clip.name);
         }
         public void Stop() { isPlaying = false; }
-        public void Pause() { isPlaying = false; }
         public void PlayOneShot(AudioClip c) { if (c != null) played.Add(c.name); }
     }
 }

@@ -3,6 +3,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -15,7 +16,6 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         public Transform transform { get; internal set; }
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name, params Type[] components)
         {
             m_name = name;
@@ -25,7 +25,6 @@ namespace UnityEngine
             foreach (Type t in components) AddComponent(t);
         }
 
-        public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return m_active; } }
         public bool activeInHierarchy { get { return m_active && (transform.m_parent == null || transform.m_parent.gameObject.activeInHierarchy); } }
 
@@ -37,8 +36,6 @@ namespace UnityEngine
             if (was != activeInHierarchy) EngineHost.ActiveChanged(this, !was);
         }
 
-        public bool CompareTag(string t) { return tag == t; }
-
         public T GetComponent<T>()
         {
             foreach (Component c in components) if (c is T t) return t;
@@ -49,28 +46,13 @@ namespace UnityEngine
             foreach (Component c in components) if (type.IsInstanceOfType(c)) return c;
             return null;
         }
-        public T[] GetComponents<T>() { return GetComponentsInChildren<T>(true, false).ToArray(); }
-        public T GetComponentInChildren<T>(bool includeInactive = false)
-        {
-            List<T> all = GetComponentsInChildren<T>(includeInactive, true);
-            return all.Count > 0 ? all[0] : default(T);
-        }
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return GetComponentsInChildren<T>(includeInactive, true).ToArray(); }
-        List<T> GetComponentsInChildren<T>(bool includeInactive, bool deep)
-        {
-            List<T> found = new List<T>();
-            if (!includeInactive && !activeInHierarchy) return found;
-            foreach (Component c in components) if (c is T t) found.Add(t);
-            if (deep) foreach (Transform child in transform.m_children) found.AddRange(child.gameObject.GetComponentsInChildren<T>(includeInactive, true));
-            return found;
-        }
+        public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
         public Component AddComponent(Type type)
         {
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (Type needed in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-                    if (needed != null && GetComponent(needed) == null) AddComponent(needed);
+                if (GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
             Component c = AddRaw(type);
             if (c is MonoBehaviour b) EngineHost.Added(b);
             return c;
@@ -84,7 +66,7 @@ namespace UnityEngine
             if (c is Transform t)
             {
                 Transform old = transform;
-                t.localPosition = old.localPosition; t.localRotation = old.localRotation; t.localScale = old.localScale;
+                t.localPosition = old.localPosition; t.localRotation = old.localRotation;
                 t.m_parent = old.m_parent;
                 if (t.m_parent != null) t.m_parent.m_children[t.m_parent.m_children.IndexOf(old)] = t;
                 t.m_children.AddRange(old.m_children);
@@ -112,13 +94,7 @@ namespace UnityEngine
         internal GameObject m_go;
         public GameObject gameObject { get { return m_go; } }
         public Transform transform { get { return m_go.transform; } }
-        public string tag { get { return m_go.tag; } set { m_go.tag = value; } }
-        public bool CompareTag(string t) { return m_go.tag == t; }
         public T GetComponent<T>() { return m_go.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return m_go.GetComponent(type); }
-        public T[] GetComponents<T>() { return m_go.GetComponents<T>(); }
-        public T GetComponentInChildren<T>(bool includeInactive = false) { return m_go.GetComponentInChildren<T>(includeInactive); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return m_go.GetComponentsInChildren<T>(includeInactive); }
     }
 
     public class Behaviour : Component
@@ -137,17 +113,13 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine) { return EngineHost.StartCoroutine(this, routine); }
         public void StopCoroutine(Coroutine routine) { if (routine != null) EngineHost.Finish(routine); }
-        public void StopCoroutine(IEnumerator routine) { EngineHost.coroutines.FindAll(c => c.owner == this && c.root == routine).ForEach(EngineHost.Finish); }
-        public void StopAllCoroutines() { EngineHost.coroutines.FindAll(c => c.owner == this).ForEach(EngineHost.Finish); }
 
         public void Invoke(string methodName, float time) { EngineHost.AddInvoke(this, methodName, time, -1f); }
         public void InvokeRepeating(string methodName, float time, float repeatRate) { EngineHost.AddInvoke(this, methodName, time, repeatRate); }
-        public void CancelInvoke() { EngineHost.invokes.RemoveAll(i => i.owner == this); }
         public void CancelInvoke(string methodName) { EngineHost.invokes.RemoveAll(i => i.owner == this && i.method == methodName); }
-        public bool IsInvoking(string methodName) { return EngineHost.invokes.Exists(i => i.owner == this && i.method == methodName); }
     }
 
-    public enum Space { World, Self }
+    public enum Space { World }
 
     public class Transform : Component
     {
@@ -155,7 +127,6 @@ namespace UnityEngine
         internal readonly List<Transform> m_children = new List<Transform>();
         public Vector3 localPosition;
         public Quaternion localRotation = Quaternion.identity;
-        public Vector3 localScale = Vector3.one;
 
         /// <summary>World position: the parent's position plus localPosition (no rotation or scale).</summary>
         public Vector3 position
@@ -181,20 +152,8 @@ namespace UnityEngine
             if (was != m_go.activeInHierarchy) EngineHost.ActiveChanged(m_go, !was);
         }
 
-        /// <summary>Child by name, or by a path of names separated by '/'.</summary>
-        public Transform Find(string n)
-        {
-            Transform t = this;
-            foreach (string part in n.Split('/'))
-            {
-                t = t.m_children.Find(c => c.name == part);
-                if (t == null) return null;
-            }
-            return t;
-        }
-
-        /// <summary>Moves by translation (no rotation, so both spaces agree).</summary>
-        public void Translate(Vector3 translation, Space relativeTo = Space.Self) { position += translation; }
+        /// <summary>Moves by translation in world space.</summary>
+        public void Translate(Vector3 translation, Space relativeTo) { position += translation; }
     }
 
     public sealed class RectTransform : Transform

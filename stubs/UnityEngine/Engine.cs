@@ -23,7 +23,7 @@ namespace UnityEngine
         internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal static readonly List<InvokeCall> invokes = new List<InvokeCall>();
-        internal static readonly List<(Object obj, double at)> pendingDestroys = new List<(Object, double)>();
+        internal static readonly List<Object> pendingDestroys = new List<Object>();
         internal static double now;
         internal static NetworkReachability reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         static readonly List<(string name, int index, Action build)> scenes = new List<(string, int, Action)>();
@@ -206,16 +206,15 @@ namespace UnityEngine
 
         // ---- destroy ----
 
-        /// <summary>Carries out the Destroy calls whose time has come (end of frame, or end of a scene load).</summary>
+        /// <summary>Carries out the Destroy calls made so far (end of frame, or end of a scene load).</summary>
         static void DestroyDue()
         {
-            for (int i = 0; i < pendingDestroys.Count; i++)
-                if (pendingDestroys[i].at <= now + 1e-5)
-                {
-                    Object o = pendingDestroys[i].obj;
-                    pendingDestroys.RemoveAt(i--);
-                    DestroyNow(o);
-                }
+            while (pendingDestroys.Count > 0)
+            {
+                Object o = pendingDestroys[0];
+                pendingDestroys.RemoveAt(0);
+                DestroyNow(o);
+            }
             Purge();
         }
 
@@ -263,18 +262,11 @@ namespace UnityEngine
 
         // ---- instantiate ----
 
-        internal static Object Clone(Object original, Transform parent, bool worldPositionStays, Vector3? position, Quaternion rotation)
+        internal static Object Clone(Object original, Vector3 position, Quaternion rotation)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
             Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
-            GameObject source = original as GameObject ?? (original as Component)?.gameObject;
-            if (source == null)
-            {
-                Object copy = (Object)Activator.CreateInstance(original.GetType());
-                CopyFields(original, copy, map);
-                copy.m_name = original.m_name + "(Clone)";
-                return copy;
-            }
+            GameObject source = original as GameObject ?? ((Component)original).gameObject;
             List<(Component from, Component to)> pairs = new List<(Component, Component)>();
             GameObject root = CloneTree(source, map, pairs);
             foreach (var p in pairs)
@@ -283,18 +275,8 @@ namespace UnityEngine
                 if (p.from is Behaviour b) ((Behaviour)p.to).m_enabled = b.m_enabled;
             }
             root.m_name = source.m_name + "(Clone)";
-            root.transform.localPosition = source.transform.position;
-            if (parent != null)
-            {
-                if (!worldPositionStays) root.transform.localPosition = source.transform.localPosition;
-                root.transform.m_parent = parent;
-                parent.m_children.Add(root.transform);
-            }
-            if (position.HasValue)
-            {
-                root.transform.position = position.Value;
-                root.transform.rotation = rotation;
-            }
+            root.transform.position = position;
+            root.transform.rotation = rotation;
             foreach (var p in pairs)
                 if (p.to is MonoBehaviour b) Added(b);
             return (Object)map[original];
@@ -312,7 +294,6 @@ namespace UnityEngine
             }
             g.transform.localPosition = s.transform.localPosition;
             g.transform.localRotation = s.transform.localRotation;
-            g.transform.localScale = s.transform.localScale;
             foreach (Transform child in s.transform.m_children)
             {
                 GameObject gc = CloneTree(child.gameObject, map, pairs);
@@ -354,7 +335,7 @@ namespace UnityEngine
                 Fail("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            Coroutine c = new Coroutine { owner = owner, root = routine };
+            Coroutine c = new Coroutine { owner = owner };
             c.stack.Push(routine);
             coroutines.Add(c);
             Step(c);
@@ -422,18 +403,15 @@ namespace UnityEngine
         public long seq;
     }
 
-    public class YieldInstruction { }
-
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal MonoBehaviour owner;
-        internal IEnumerator root;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal Coroutine waitFor;
         internal double resumeAt;
@@ -464,7 +442,7 @@ namespace UnityEngine
         public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 60 }; } }
     }
 
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+    public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
     public static class Application
     {

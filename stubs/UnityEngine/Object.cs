@@ -28,10 +28,9 @@ namespace UnityEngine
         public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
-        public static void Destroy(Object obj) { Destroy(obj, 0f); }
-        public static void Destroy(Object obj, float t)
+        public static void Destroy(Object obj)
         {
-            if (!IsNull(obj)) EngineHost.pendingDestroys.Add((obj, EngineHost.now + t));
+            if (!IsNull(obj)) EngineHost.pendingDestroys.Add(obj);
         }
 
         public static void DontDestroyOnLoad(Object target)
@@ -40,17 +39,7 @@ namespace UnityEngine
             if (go != null) go.transform.root.gameObject.m_keep = true;
         }
 
-        public static T Instantiate<T>(T original) where T : Object { return (T)EngineHost.Clone(original, null, false, null, Quaternion.identity); }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return Instantiate(original, parent, false); }
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-        {
-            return (T)EngineHost.Clone(original, parent, worldPositionStays, null, Quaternion.identity);
-        }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return Instantiate(original, position, rotation, null); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return (T)EngineHost.Clone(original, parent, true, position, rotation);
-        }
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)EngineHost.Clone(original, position, rotation); }
 
         /// <summary>First component of type T on an active object, in creation order.</summary>
         public static T FindObjectOfType<T>() where T : Object
@@ -72,7 +61,6 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         readonly string m_text;
-        public TextAsset() : this("") { }
         public TextAsset(string text) { m_text = text; }
         public string text { get { return m_text; } }
         public override string ToString() { return m_text; }

@@ -40,7 +40,6 @@ namespace UnityEngine
     {
         readonly Dictionary<string, float> floats = new Dictionary<string, float>();
         public void SetFloat(string name, float value) { floats[name] = value; }
-        public float GetFloat(string name) { return floats.TryGetValue(name, out float v) ? v : 0f; }
     }
 
     public sealed class Sprite : Object
@@ -54,12 +53,10 @@ namespace UnityEngine
         [NonSerialized] public List<string> triggers = new List<string>();
 
         public void SetBool(string name, bool value) { values[name] = value; }
-        public bool GetBool(string name) { return values.TryGetValue(name, out object v) && (bool)v; }
         public void SetTrigger(string name) { values[name] = true; triggers.Add(name); }
-        public void ResetTrigger(string name) { values[name] = false; }
     }
 
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+    public enum TextAnchor { UpperLeft }
 
     public class GUIStyleState
     {
@@ -75,7 +72,6 @@ namespace UnityEngine
 
     public static class GUI
     {
-        public static void Label(Rect position, string text) { EngineHost.guiLabels.Add(text); }
         public static void Label(Rect position, string text, GUIStyle style) { EngineHost.guiLabels.Add(text); }
     }
 }

@@ -14,7 +14,6 @@ namespace UnityEngine
         internal static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
 
         public static Object Load(string path) { return Load(path, typeof(Object)); }
-        public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
         public static Object Load(string path, Type systemTypeInstance)
         {
             string folder = Path.Combine(EngineHost.resourcesPath, Path.GetDirectoryName(path) ?? "");
@@ -32,7 +31,6 @@ namespace UnityEngine
             return Directory.GetFiles(folder, "*", SearchOption.AllDirectories).OrderBy(f => f, StringComparer.Ordinal)
                 .Select(LoadFile).Where(o => systemTypeInstance.IsInstanceOfType(o)).ToArray();
         }
-        public static T[] LoadAll<T>(string path) where T : Object { return LoadAll(path, typeof(T)).Cast<T>().ToArray(); }
 
         static Object LoadFile(string file)
         {

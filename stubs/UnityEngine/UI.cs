@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine.Events, UnityEngine.UI): UnityEvent with runtime listeners, and the
-// UI components as plain state (Graphic colour, Image sprite/fill, Button onClick and interactable).
+// UI components as plain state (Image sprite, Button onClick).
 using System;
 using System.Collections.Generic;
 
@@ -11,8 +11,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction call) { listeners.Remove(call); }
-        public void RemoveAllListeners() { listeners.Clear(); }
         public void Invoke() { foreach (UnityAction a in listeners.ToArray()) a(); }
     }
 }
@@ -22,21 +20,14 @@ namespace UnityEngine.UI
     [RequireComponent(typeof(RectTransform))]
     public class Graphic : MonoBehaviour
     {
-        public Color color = Color.white;
     }
 
     public class Image : Graphic
     {
         public Sprite sprite;
-        public float fillAmount = 1f;
     }
 
-    public class Selectable : MonoBehaviour
-    {
-        public bool interactable = true;
-    }
-
-    public class Button : Selectable
+    public class Button : MonoBehaviour
     {
         public class ButtonClickedEvent : Events.UnityEvent { }
         [NonSerialized] public ButtonClickedEvent onClick = new ButtonClickedEvent();
