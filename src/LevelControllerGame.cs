@@ -1,9 +1,10 @@
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 
 /// <summary>
-/// Board set-up, the Zuper drag and the end of a lost level. The reach walks are in
+/// Board set-up, the zoony move, the Zuper drag and the end of a lost level. The reach walks are in
 /// LevelController.cs.
 /// </summary>
 public partial class LevelController
@@ -47,6 +48,10 @@ public partial class LevelController
     public List<GameObject> allParticals = new List<GameObject>();
 
     public GameObject CurrentZuperZoonyPro;
+
+    bool isZoonyMoving;
+    GameObject zoonyToMove;
+    MathTools.IntVector2 moveStart;
 
     void Awake()
     {
@@ -108,18 +113,20 @@ public partial class LevelController
     }
 
     /// <summary>
-    /// While the mouse is held in a Remove state, the cell under it (world (x, y) is cell (x, y))
-    /// is walked. Releasing the mouse ends the Zuper's turn.
+    /// With no Zuper picked, the mouse moves zoonies. While the mouse is held in a Remove state,
+    /// the cell under it is walked. Releasing the mouse ends the Zuper's turn.
     /// </summary>
     void Update()
     {
         if (_actionState == ActionState.None)
+        {
+            MoveZoonyWithMouse();
             return;
+        }
 
         if (Input.GetMouseButton(0))
         {
-            Vector3 mouseWorld = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-            MathTools.IntVector2 cell = new MathTools.IntVector2(Mathf.RoundToInt(mouseWorld.x), Mathf.RoundToInt(mouseWorld.y));
+            MathTools.IntVector2 cell = CellUnderMouse();
             if (cell.CheckBounds(_model.level.levelWidth, _model.level.levelHeight))
                 ShowAvailableZoonyForSelecting2(cell);
         }
@@ -129,6 +136,100 @@ public partial class LevelController
             SoundManager.ins.TurnOffZuperZoonyStaffRaiseSound();
             _actionState = ActionState.None;
         }
+    }
+
+    /// <summary>
+    /// World (x, y) is cell (x, y).
+    /// </summary>
+    MathTools.IntVector2 CellUnderMouse()
+    {
+        Vector3 mouseWorld = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+        return new MathTools.IntVector2(Mathf.RoundToInt(mouseWorld.x), Mathf.RoundToInt(mouseWorld.y));
+    }
+
+    /// <summary>
+    /// A press on a zoony's cell and a release on an empty cell of the board try a move. Nothing
+    /// moves over a pop-up, after the end of the level or while a zoony walks.
+    /// </summary>
+    void MoveZoonyWithMouse()
+    {
+        if (isMenuPopUp || isLevelFinish || isZoonyMoving)
+            return;
+
+        MathTools.IntVector2 cell = CellUnderMouse();
+        bool onBoard = cell.CheckBounds(_model.level.levelWidth, _model.level.levelHeight);
+        if (Input.GetMouseButtonDown(0))
+        {
+            moveStart = cell;
+            zoonyToMove = null;
+            if (onBoard && _model._map[cell.x, cell.y] != null && _model._map[cell.x, cell.y].name.Contains("Zoony"))
+                zoonyToMove = _model._map[cell.x, cell.y];
+        }
+        else if (Input.GetMouseButtonUp(0) && zoonyToMove != null)
+        {
+            GameObject zoony = zoonyToMove;
+            zoonyToMove = null;
+            if (onBoard && _model._map[cell.x, cell.y] == null)
+                TryMoveZoony(zoony, moveStart, cell);
+        }
+    }
+
+    /// <summary>
+    /// The route goes round taken cells and the level's walls. With none, the zoony shakes its
+    /// head and no move is counted.
+    /// </summary>
+    void TryMoveZoony(GameObject zoony, MathTools.IntVector2 start, MathTools.IntVector2 finish)
+    {
+        Debug.Log("LevelController : move " + zoony.name + " from " + start.x + "," + start.y + " to " + finish.x + "," + finish.y);
+        int[,] grid = new int[_model.level.levelWidth, _model.level.levelHeight];
+        for (int x = 0; x < _model.level.levelWidth; x++)
+        {
+            for (int y = 0; y < _model.level.levelHeight; y++)
+                grid[x, y] = _model._map[x, y] != null ? -5 : grid.Length;
+        }
+
+        ZoonyAnimation animation = zoony.GetComponent<ZoonyAnimation>();
+        animation.Stop();
+        MathTools.IntVector2[] path = new BFSAlgorythm().SearchPath(grid, start, finish);
+        if (path.Length == 0)
+        {
+            animation.NoPathAnimation();
+            return;
+        }
+        StartCoroutine(WalkZoony(zoony, start, path));
+    }
+
+    /// <summary>
+    /// Walks the route cell by cell at the zoony's moveSpeed, then counts the move. The move that
+    /// reaches the quest's limit offers more moves.
+    /// </summary>
+    IEnumerator WalkZoony(GameObject zoony, MathTools.IntVector2 start, MathTools.IntVector2[] path)
+    {
+        isZoonyMoving = true;
+        ZoonyMovementAnimation movement = zoony.GetComponent<ZoonyMovementAnimation>();
+        foreach (MathTools.IntVector2 step in path)
+        {
+            Vector3 from = zoony.transform.position;
+            Vector3 to = new Vector3(step.x, step.y, from.z);
+            // ZoonyMovementAnimation's RIGHT 0, LEFT 1, UP 2, DOWN 3.
+            int direction = to.x > from.x ? 0 : to.x < from.x ? 1 : to.y > from.y ? 2 : 3;
+            while (zoony.transform.position != to)
+            {
+                movement.SetAnimation(direction);
+                zoony.transform.position = Vector3.MoveTowards(zoony.transform.position, to, movement.moveSpeed * Time.deltaTime);
+                yield return null;
+            }
+        }
+        movement.SetAnimation(-1);
+        zoony.GetComponent<ZoonyAnimation>().ReStart();
+
+        MathTools.IntVector2 finish = path[path.Length - 1];
+        _model._map[finish.x, finish.y] = zoony;
+        _model._map[start.x, start.y] = null;
+        countOfMoves++;
+        isZoonyMoving = false;
+        if (QuestsManager.ins._countOfMove > 0 && countOfMoves == QuestsManager.ins._countOfMove)
+            UI_Manager_script.ins.PanelXtraMoves(true);
     }
 
     /// <summary>

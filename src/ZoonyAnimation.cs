@@ -78,7 +78,10 @@ public class ZoonyAnimation : MonoBehaviour
                 // at least one non-empty sequence by then.
                 indexOfSpecialIdel = UnityEngine.Random.Range(0, specialIdle.Count);
                 // With several entries, index starts at -1 so the first Complete advances it to 0.
-                // With one entry, StartOneAnimation plays index 0 directly.
+                // With one entry, StartOneAnimation plays index 0 directly. A zoony moved before
+                // this point has had ReStart, whose handler and index are dropped here.
+                skeletonAnimation.state.Complete -= HandleComplete;
+                index = 0;
                 if (idleBase[indexOfCategory].zoonyIdleAnim.Count > 1)
                 {
                     index = -1;

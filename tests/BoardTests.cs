@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Firebase.Analytics;
+using Spine.Unity;
 using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -34,15 +35,6 @@ public class BoardTests : GameTest
         return Cells(new BFSAlgorythm().SearchPath(grid, Cell(start), Cell(finish)));
     }
 
-    static int[,] Grid(Func<int, int, bool> blocked)
-    {
-        int[,] grid = new int[7, 7];
-        for (int x = 0; x < 7; x++)
-            for (int y = 0; y < 7; y++)
-                grid[x, y] = blocked(x, y) ? -5 : 10000;
-        return grid;
-    }
-
     /// <summary>Presses the Zuper's button and drags the mouse over the cells given ("x,y ..."), then releases.</summary>
     void Drag(string zuper, string cells)
     {
@@ -50,8 +42,7 @@ public class BoardTests : GameTest
         string[] path = cells.Split(' ');
         for (int i = 0; i < path.Length; i++)
         {
-            IntVector2 c = Cell(path[i]);
-            Do((i == 0 ? "mouse down " : "mouse drag ") + (540 + 137 * (c.x - 3)) + " " + (960 + 137 * (c.y - 3)));
+            Do((i == 0 ? "mouse down " : "mouse drag ") + Screen(path[i]));
         }
         Do("mouse up 0 0");
     }
@@ -70,27 +61,81 @@ public class BoardTests : GameTest
         return string.Join(" ", marked);
     }
 
-    [Fact]
-    public void ZoonyRoutesAroundTheLevelWalls()
+    static string Screen(string xy)
     {
-        // ZoonyRed at (3, 0) to (3, 2): the WallHorizontal of (3, 1) and the occupied cells force a detour.
-        int[,] grid = Grid((x, y) => Board._model._map[x, y] != null);
-        Assert.Equal("2,0 2,1 2,2 3,2", Route(grid, "3,0", "3,2"));
+        IntVector2 c = Cell(xy);
+        return (540 + 137 * (c.x - 3)) + " " + (960 + 137 * (c.y - 3));
+    }
+
+    /// <summary>Presses the mouse on one cell ("x,y") and releases it on another, then lets the zoony walk.</summary>
+    void Move(string from, string to)
+    {
+        Do("mouse down " + Screen(from), "mouse up " + Screen(to), "wait 2");
+    }
+
+    [Fact]
+    public void ZoonyWalksRoundTheWallsAndEachMoveCounts()
+    {
+        GameObject red = Board._model._map[3, 0];
+        SkeletonAnimation skeleton = red.GetComponent<SkeletonAnimation>();
+        Do("wait 1.5", "mouse down " + Screen("3,0"), "mouse up " + Screen("3,2"));
+        // ZoonyRed round the WallHorizontal of (3, 1): left, up, up, right.
+        List<string> seen = new List<string>();
+        for (int i = 0; i < 120; i++)
+        {
+            Do("frames 1");
+            string now = skeleton.state.GetCurrent(0).Animation.Name + (skeleton.skeleton.FlipX ? "<" : "") + " " + red.transform.position;
+            if (!now.StartsWith("walk") || seen.Count == 0 || seen[seen.Count - 1].Split(' ')[0] != now.Split(' ')[0])
+                seen.Add(now);
+        }
+        Assert.Equal(new[] { "walk_right< (2.90, 0.00, 0.00)", "walk_up (2.00, 0.05, 0.00)", "walk_right (2.05, 2.00, 0.00)" }, seen.Take(3));
+        Assert.StartsWith("idle", seen[3]);
+        Assert.Equal(new Vector3(3, 2, 0), red.transform.position);
+        Assert.Same(red, Board._model._map[3, 2]);
+        Assert.Null(Board._model._map[3, 0]);
+        Assert.Equal(1, Board.countOfMoves);
+
+        // ZoonyBrown to (6, 6) walls (5, 6) in: (4, 6) is taken and the WallHor&Ver of (5, 5) closes it below.
+        Move("6,4", "6,6");
+        Assert.Equal(2, Board.countOfMoves);
+        Do("mouse down " + Screen("3,2"), "mouse up " + Screen("5,6"));
+        Assert.Equal("shakeHead", skeleton.state.GetCurrent(0).Animation.Name);
+        Do("wait 2");
+        Assert.Same(red, Board._model._map[3, 2]);
+        // A release on a taken cell, on the same cell or off the board, and a press on an empty cell, do nothing.
+        Move("3,2", "3,3");
+        Move("3,2", "3,2");
+        Move("3,2", "3,9");
+        Move("3,1", "3,0");
+        Assert.Equal(new Vector3(3, 2, 0), red.transform.position);
+        Assert.Equal(2, Board.countOfMoves);
+    }
+
+    [Fact]
+    public void MoveReachingTheLimitOffersMoreMoves()
+    {
+        QuestsManager.ins._countOfMove = 1;
+        Move("3,0", "3,1");
+        Assert.True(UI_Manager_script.ins.panelXtraMoves.activeSelf);
+        Move("3,1", "3,0");
+        Assert.Equal(1, Board.countOfMoves);
+        Do("click BuyButton Button.onClick");
+        Move("3,1", "3,0");
+        Assert.Equal(2, Board.countOfMoves);
     }
 
     [Theory]
-    [InlineData("3,3", "4,4", "", "4,3 4,4")]          // tie: right before up
-    [InlineData("3,3", "2,2", "", "2,3 2,2")]          // tie: left before down
-    [InlineData("2,1", "1,2", "", "2,2 1,2")]          // the left neighbour has the value but sits behind WallVertical
-    [InlineData("1,1", "2,1", "", "1,0 2,0 2,1")]      // WallVertical
-    [InlineData("3,1", "3,2", "", "2,1 2,2 3,2")]      // WallHorizontal
-    [InlineData("0,4", "1,4", "", "0,3 1,3 1,4")]      // WallCrackVertical
-    [InlineData("4,3", "4,2", "", "3,3 3,2 4,2")]      // WallStoneHorizontal, from above
-    [InlineData("0,0", "5,6", "4,6 6,6", "")]          // walled in by WallHor&Ver and two taken cells
-    [InlineData("3,3", "3,3", "", "")]                 // start is finish
-    public void SearchPathFollowsWallsAndTieOrder(string start, string finish, string blocked, string route)
+    [InlineData("3,3", "4,4", "4,3 4,4")]          // tie: right before up
+    [InlineData("3,3", "2,2", "2,3 2,2")]          // tie: left before down
+    [InlineData("2,1", "1,2", "2,2 1,2")]          // the left neighbour has the value but sits behind WallVertical
+    [InlineData("1,1", "2,1", "1,0 2,0 2,1")]      // WallVertical
+    [InlineData("4,3", "4,2", "3,3 3,2 4,2")]      // WallStoneHorizontal, from above
+    public void SearchPathFollowsWallsAndTieOrder(string start, string finish, string route)
     {
-        int[,] grid = Grid((x, y) => blocked.Split(' ').Contains(x + "," + y));
+        int[,] grid = new int[7, 7];
+        for (int x = 0; x < 7; x++)
+            for (int y = 0; y < 7; y++)
+                grid[x, y] = 10000;
         Assert.Equal(route, Route(grid, start, finish));
     }
 

@@ -16,9 +16,17 @@ namespace UnityEngine
 
         public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
 
+        public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
+        {
+            float distance = Distance(current, target);
+            return distance <= maxDistanceDelta ? target : current + (target - current) * (maxDistanceDelta / distance);
+        }
+
         public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
         public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
         public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
+        public static bool operator ==(Vector3 a, Vector3 b) { return a.Equals(b); }
+        public static bool operator !=(Vector3 a, Vector3 b) { return !a.Equals(b); }
         public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
 
         public override bool Equals(object o) { return o is Vector3 v && x == v.x && y == v.y && z == v.z; }
