@@ -21,7 +21,7 @@ public static class Commands
     {
         { "frames", "frames N" },
         { "wait", "wait SECONDS" },
-        { "click", "click OBJECT COMPONENT.METHOD [ARG]" },
+        { "click", "click OBJECT COMPONENT.METHOD [ARG...]" },
         { "key", "key KEYCODE" },
         { "mouse", "mouse down|drag|up X Y" },
         { "show", "show OBJECT" },
@@ -79,7 +79,7 @@ public static class Commands
                 Frames((int)Math.Ceiling(float.Parse(w[1], CultureInfo.InvariantCulture) / FrameTime - 0.001f));
                 break;
             case "click":
-                Click(w[1], w[2], w.Length > 3 ? string.Join(" ", w.Skip(3)) : null);
+                Click(w[1], w[2], w.Skip(3).ToArray());
                 Frames(1);
                 break;
             case "key":
@@ -126,10 +126,11 @@ public static class Commands
     }
 
     /// <summary>
-    /// Calls a public method of a component as a UI button's OnClick would, ARG converted to its parameter type;
-    /// `Button.onClick` runs the button's listeners.
+    /// Calls a public method of a component as a UI button's OnClick would, the public method whose parameter
+    /// count fits, each ARG converted to its parameter's type; a single string parameter takes the rest of the
+    /// line. A returned IEnumerator is started as a coroutine. `Button.onClick` runs the button's listeners.
     /// </summary>
-    public static void Click(string objectName, string componentMethod, string arg)
+    public static void Click(string objectName, string componentMethod, string[] args)
     {
         int dot = componentMethod.LastIndexOf('.');
         if (dot <= 0)
@@ -139,20 +140,27 @@ public static class Commands
         Component component = go.GetComponents<Component>().FirstOrDefault(c => c != null && (c.GetType().Name == typeName || c.GetType().FullName == typeName));
         if (component == null)
             throw new ArgumentException("'" + objectName + "' has no component " + typeName);
-        int count = arg == null ? 0 : 1;
-        MethodInfo method = component.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
-            .FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == count);
-        if (method == null && count == 0 && component.GetType().GetField(methodName)?.GetValue(component) is UnityEvent unityEvent)
+        MethodInfo[] methods = component.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance).Where(m => m.Name == methodName).ToArray();
+        MethodInfo method = methods.FirstOrDefault(m => m.GetParameters().Length == args.Length)
+            ?? methods.FirstOrDefault(m => m.GetParameters().Count(p => !p.IsOptional) <= args.Length && args.Length <= m.GetParameters().Length)
+            ?? methods.FirstOrDefault(m => args.Length > 1 && m.GetParameters().Length == 1 && m.GetParameters()[0].ParameterType == typeof(string));
+        if (method == null && args.Length == 0 && component.GetType().GetField(methodName)?.GetValue(component) is UnityEvent unityEvent)
         {
-            // A button's onClick: its listeners run.
+            // A button's onClick: its listeners run, unless the button is disabled.
+            if (component is Behaviour button && !button.enabled)
+                throw new ArgumentException(typeName + " of '" + objectName + "' is disabled");
             unityEvent.Invoke();
             return;
         }
         if (method == null)
-            throw new ArgumentException(typeName + " has no public method " + methodName + " with " + count + " argument(s)");
-        object[] args = count == 0 ? new object[0] : new[] { Convert(arg, method.GetParameters()[0].ParameterType) };
-        object result = method.Invoke(component, args);
-        if (method.ReturnType != typeof(void))
+            throw new ArgumentException(typeName + " has no public method " + methodName + " with " + args.Length + " argument(s)");
+        ParameterInfo[] parameters = method.GetParameters();
+        if (parameters.Length == 1 && parameters[0].ParameterType == typeof(string))
+            args = new[] { string.Join(" ", args) };
+        object result = method.Invoke(component, parameters.Select((p, i) => i < args.Length ? Convert(args[i], p.ParameterType) : p.DefaultValue).ToArray());
+        if (result is IEnumerator routine && component is MonoBehaviour behaviour)
+            behaviour.StartCoroutine(routine);
+        else if (method.ReturnType != typeof(void))
             Console.WriteLine("-> " + Format(result, 0));
     }
 
@@ -196,6 +204,8 @@ public static class Commands
             foreach (FieldInfo f in InspectorFields(c.GetType()))
                 Console.WriteLine("    " + f.Name + " = " + Format(f.GetValue(c), 1));
         }
+        foreach ((GameObject drawer, string text) in EngineHost.guiLabels.Where(l => l.drawer == go))
+            Console.WriteLine("  GUI label \"" + text + "\"");
     }
 
     static IEnumerable<FieldInfo> InspectorFields(Type type)

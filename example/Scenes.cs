@@ -336,7 +336,7 @@ public static class Scenes
         ui.specialRulePL = Rules("SpecialRules", post.transform);
 
         // Retry summary, shown when the level is lost.
-        GameObject retry = Ui("RetryLevelPanel", canvas, false);
+        GameObject retry = Menu("RetryLevelPanel", canvas);
         level.retryLevelPanel = retry;
         ui.levelNumberRLText = Ui("LevelNumber", retry.transform).AddComponent<TextMeshProUGUI>();
         ui.boardFilled = Ui("BoardFilled", retry.transform, false);

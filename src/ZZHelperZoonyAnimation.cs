@@ -125,9 +125,10 @@ public class ZZHelperZoonyAnimation : MonoBehaviour
                 }
                 break;
         }
-        // Initialize(true) replaced the animation state, so the white Zuper's handler is added
-        // again to the new state, as HandleEvent does.
-        StartEventWhiteZuper();
+        // Initialize(true) replaced the animation state for colours 1 to 6, so the white Zuper's
+        // handler is added again to the new state, as HandleEvent does.
+        if (color >= 1 && color <= 6)
+            StartEventWhiteZuper();
         // From now on, StartAnimation skips the startup animation.
         isEnable = true;
     }

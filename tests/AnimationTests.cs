@@ -209,8 +209,8 @@ public class AnimationTests : GameTest
     [Fact]
     public void SmallBehavioursDoWhatTheirCommentsSay()
     {
-        Do("frames 60");
-        Assert.Contains("16.7 ms (60 fps)", EngineHost.guiLabels);
+        Do("frames 60", "show Debug");
+        Assert.Contains("GUI label \"16.7 ms (60 fps)\"", Log);
         Assert.Contains("1080 X 1920", Log);
         Assert.Equal(1, Commands.Find("Effects").transform.childCount);
         Do("click Sparkle Transform.SetParent Canvas");

@@ -77,6 +77,9 @@ public class MapTests : GameTest
         Assert.Equal("Color_Multi", helper.Skeleton.Skin.Name);
         Do("wait 0.6");
         Assert.Equal("Color_E", helper.Skeleton.Skin.Name);
+        // A colour outside 1 to 6 changes nothing: the swap goes on.
+        Do("click ZZHelper ZZHelperZoonyAnimation.StartAnimation 7", "wait 0.6");
+        Assert.Equal("Color_Multi", helper.Skeleton.Skin.Name);
     }
 
     // Job 23: the map opens on the last map played, camera there, with the Facebook state.

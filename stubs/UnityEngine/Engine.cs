@@ -16,8 +16,9 @@ namespace UnityEngine
         public static bool quitRequested;
         /// <summary>Exceptions thrown by game callbacks and engine errors (bad Invoke name, unknown scene...).</summary>
         public static int errorCount;
-        /// <summary>The GUI.Label texts of the last frame's OnGUI.</summary>
-        public static readonly List<string> guiLabels = new List<string>();
+        /// <summary>The GUI.Label texts of the last frame's OnGUI, each with the object that drew it.</summary>
+        public static readonly List<(GameObject drawer, string text)> guiLabels = new List<(GameObject, string)>();
+        internal static MonoBehaviour current;
 
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
@@ -99,7 +100,7 @@ namespace UnityEngine
         static void ForEachStarted(string method)
         {
             for (int i = 0; i < behaviours.Count; i++)
-                if (behaviours[i].started && behaviours[i].isOn && !behaviours[i].m_destroyed) Call(behaviours[i], method);
+                if (behaviours[i].started && behaviours[i].isOn && !behaviours[i].m_destroyed) Call(current = behaviours[i], method);
         }
 
         // ---- scenes ----

@@ -72,6 +72,6 @@ namespace UnityEngine
 
     public static class GUI
     {
-        public static void Label(Rect position, string text, GUIStyle style) { EngineHost.guiLabels.Add(text); }
+        public static void Label(Rect position, string text, GUIStyle style) { EngineHost.guiLabels.Add((EngineHost.current.gameObject, text)); }
     }
 }
