@@ -4,7 +4,8 @@ using UnityEngine;
 
 /// <summary>
 /// Console host: builds the scenes, starts the first one and reads typed commands until EOF or quit.
-/// The data folder is GAME_DATA_PATH or `--data DIR`, else a per-user folder as Unity's.
+/// The data folder is GAME_DATA_PATH or `--data DIR`, else a per-user folder as Unity's. `--offline` starts
+/// with no internet connection.
 /// </summary>
 public static class Program
 {
@@ -20,6 +21,8 @@ public static class Program
         EngineHost.persistentDataPath = data;
         Console.WriteLine("Data folder: " + data);
 
+        if (Array.IndexOf(args, "--offline") >= 0)
+            EngineHost.SetInternetReachability(NetworkReachability.NotReachable);
         Scenes.Register();
         EngineHost.LoadFirstScene();
         Commands.Frames(10);

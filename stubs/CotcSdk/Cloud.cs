@@ -88,12 +88,15 @@ namespace CotcSdk
         public Promise<Done> SetValue(string key, Bundle value)
         {
             CloudServer.Store(gamerId, domain)[key] = value.Clone();
+            CloudServer.Save();
             return new Promise<Done>(new Done(Bundle.FromJson("{\"done\":1}")));
         }
 
         public Promise<Done> DeleteValue(string key)
         {
-            return new Promise<Done>(new Done(Bundle.FromJson("{\"done\":" + (CloudServer.Store(gamerId, domain).Remove(key) ? 1 : 0) + "}")));
+            bool removed = CloudServer.Store(gamerId, domain).Remove(key);
+            CloudServer.Save();
+            return new Promise<Done>(new Done(Bundle.FromJson("{\"done\":" + (removed ? 1 : 0) + "}")));
         }
     }
 
