@@ -426,7 +426,8 @@ public static class Scenes
     }
 
     /// <summary>
-    /// A pop-up menu, hidden; while shown, StopPlay keeps the pause menu from opening over it.
+    /// A pop-up menu, hidden; while shown, StopPlay flags LevelController's isMenuPopUp, so neither
+    /// the pause menu nor a zoony move starts under it.
     /// </summary>
     static GameObject Menu(string name, Transform parent)
     {

@@ -18,6 +18,7 @@ namespace UnityEngine
         public static int errorCount;
         /// <summary>The GUI.Label texts of the last frame's OnGUI, each with the object that drew it.</summary>
         public static readonly List<(GameObject drawer, string text)> guiLabels = new List<(GameObject, string)>();
+        /// <summary>The behaviour whose callback ForEachStarted runs, the drawer of a GUI.Label.</summary>
         internal static MonoBehaviour current;
 
         internal static readonly List<GameObject> objects = new List<GameObject>();
