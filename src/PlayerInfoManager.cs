@@ -19,8 +19,7 @@ public class PlayerInfoManager : MonoBehaviour
     void Awake()
     {
         Debug.Log("PlayerInfoManager : Awake");
-        // A duplicate destroys itself, but Destroy is deferred, so the rest of Awake still runs
-        // for it and reloads the same assets.
+        // A duplicate destroys itself and stops, so the live progress is not read again over it.
         if (ins == null)
         {
             DontDestroyOnLoad(this.gameObject);
@@ -29,6 +28,7 @@ public class PlayerInfoManager : MonoBehaviour
         else if (ins != this)
         {
             Destroy(this.gameObject);
+            return;
         }
         // Writes through playerInfo change the loaded asset itself. SetInitData copies from
         // defaultData field by field.
@@ -118,7 +118,7 @@ public class PlayerInfoManager : MonoBehaviour
                     PlayerPrefs.SetInt("CopyMap", 1);
                     PlayerPrefs.SetInt("CopyLastLevelPlayed", 1);
                     PlayerPrefs.SetInt("CopyZZLevelData", 1);
-                    PlayerPrefs.SetInt("CopyMap", 1);
+                    PlayerPrefs.SetInt("CopyData", 1);
                     break;
                 case "Data":
                     PlayerPrefs.SetInt("CopyData", 1);

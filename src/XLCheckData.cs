@@ -261,6 +261,8 @@ public class XLCheckData : MonoBehaviour
         if (!XLManager.ins.CheckConnection())
             return;
         dataTest.Clear();
+        // A round where a request failed left the other flags set; this round starts from none.
+        isMapDone = isLastPlayDone = isZZLevelDataDone = false;
         // The three requests run at the same time. Their callbacks set the flags that Update waits
         // for.
         PullLastLevelPlayed();

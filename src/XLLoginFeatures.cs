@@ -246,9 +246,9 @@ public static class XLLoginFeatures
 
         }, (Exception ex) =>
         {
-            CotcException cotcEx = (CotcException)ex;
             Debug.LogError("[LoginFacebook] ERROR: " + ex);
-            Debug.LogError("Failed to login: " + cotcEx.ErrorCode + " (" + cotcEx.HttpStatusCode + ")");
+            if (ex is CotcException cotcEx)
+                Debug.LogError("Failed to login: " + cotcEx.ErrorCode + " (" + cotcEx.HttpStatusCode + ")");
         });
         Debug.Log("test3");
     }

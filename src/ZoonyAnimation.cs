@@ -242,6 +242,8 @@ public class ZoonyAnimation : MonoBehaviour
     {
         Debug.Log("StartOneAnimation");
         skeletonAnimation.state.SetAnimation(0, idleBase[indexOfCategory].zoonyIdleAnim[index].idleAnimation, idleBase[indexOfCategory].zoonyIdleAnim[index].loop);
+        // Stop keeps the handler of a one-entry category, so it is added only once.
+        skeletonAnimation.state.Complete -= HandleComplete;
         skeletonAnimation.state.Complete += HandleComplete; ;
     }
     /// <summary>

@@ -43,11 +43,12 @@ public class ZoonyTrackAnimation : MonoBehaviour
             yield return new WaitForSeconds(UnityEngine.Random.Range(minTime, maxTime));
             int indexRandom = UnityEngine.Random.Range(0, trackAnimation.Count);
             skeletonAnimation.state.SetAnimation(BlinkTrack, trackAnimation[indexRandom].blinkAnimation, trackAnimation[indexRandom].loop);
-            // A looping entry is held for its random delay. Otherwise the wait is the animation's
-            // own AnimationEnd.
+            // A looping entry is held for its random delay, then stops looping. Otherwise the wait
+            // is the animation's own AnimationEnd.
             if (trackAnimation[indexRandom].loop)
             {
                 yield return new WaitForSeconds(UnityEngine.Random.Range(trackAnimation[indexRandom].minimumDelay, trackAnimation[indexRandom].maximumDelay));
+                skeletonAnimation.state.GetCurrent(BlinkTrack).Loop = false;
             }
             else
             {

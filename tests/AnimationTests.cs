@@ -88,6 +88,17 @@ public class AnimationTests : GameTest
     }
 
     [Fact]
+    public void OneIdleZoonyStillPlaysTheSpecialSequenceAfterStopsAndRestarts()
+    {
+        ZoonyAnimation zoony = Board();
+        zoony.idleBase[0].zoonyIdleAnim.RemoveRange(1, 2);
+        Do("wait 2");
+        for (int i = 0; i < 3; i++)
+            Do("click ZoonyBrown ZoonyAnimation.Stop", "click ZoonyBrown ZoonyAnimation.ReStart");
+        Assert.Contains("idle_1,special_1,special_2,idle_1", Watch(10, () => Anim(zoony.gameObject))[0]);
+    }
+
+    [Fact]
     public void SlimeSequenceRunsAndWrapsThenStopRestartsTheIdles()
     {
         ZoonyAnimation zoony = Board(true);

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Text.RegularExpressions;
 using CotcSdk;
 using UnityEngine;
@@ -121,8 +122,10 @@ public class CloudTests : GameTest
             XLCloudFeatures.gamer = null;
             Scenes.Register();
             EngineHost.SetInternetReachability(NetworkReachability.NotReachable);
+            File.Delete(Path.Combine(data, "fileData"));
             Start();
             Assert.True(XLManager.ins.xtraLiftNotInit);
+            Assert.Equal(1, PlayerPrefs.GetInt("CopyData"));
         }
         else
             Do("offline");
@@ -133,7 +136,7 @@ public class CloudTests : GameTest
         Assert.Equal(id, Id);
         Assert.Equal(TwoOpen, Server("Map_1"));
         Assert.Single(Regex.Matches(Log, "XLManager CopyDataFunction"));
-        Assert.Equal(0, PlayerPrefs.GetInt("CopyMap") + PlayerPrefs.GetInt("WasOffline"));
+        Assert.Equal(0, PlayerPrefs.GetInt("CopyMap") + PlayerPrefs.GetInt("CopyData") + PlayerPrefs.GetInt("WasOffline"));
         Assert.False(XLManager.ins.xtraLiftNotInit);
     }
 

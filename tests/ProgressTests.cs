@@ -49,7 +49,11 @@ public class ProgressTests : GameTest
         P.AddCompletedAndUpdateStarLevel(1, 1, 2);
         P.AddNewOpenLevel(1, 2);
         Assert.Contains("\"maps\":[{\"open\":[1,2],\"completed\":[1],\"stars\":[\"1_2\"]}]", FileData);
+        // A rating on the board is not in the file yet: the map scene's own PlayerInfoManager
+        // must not read it over.
+        Do("click Level_1 Button.onClick", "frames 5");
         P.AddCompletedAndUpdateStarLevel(1, 1, 3);
+        Do("click BackToMapButton Button.onClick", "click YesButton Button.onClick", "frames 5");
         P.AddNewCompletedLevel(1, 2);
         Assert.Equal("1,2|1,2|1_3", MapText());
         P.FixLocalData(0);
@@ -101,7 +105,7 @@ public class ProgressTests : GameTest
         P.AddCompletedAndUpdateStarLevel(1, 1, 3);
         P.AddNewOpenLevel(1, 2);
         Do("click Level_1 Button.onClick", "frames 5", "click PlayerInfoManager PlayerInfoManager.DeleteFile",
-            "click BackToMapButton Button.onClick", "click YesButton Button.onClick", "frames 5");
+            "click PlayerInfoManager PlayerInfoManager.AwakeFunction", "click BackToMapButton Button.onClick", "click YesButton Button.onClick", "frames 5");
         Assert.Equal("_MainMap", SceneManager.GetActiveScene().name);
         Assert.Equal("1||", MapText());
     }
