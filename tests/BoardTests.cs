@@ -9,7 +9,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 using static MathTools;
 
-/// <summary>The game board (issue 6): level Map_1_Level_1 played from the map's Level_1 button.</summary>
+/// <summary>The game board: level Map_1_Level_1 played from the map's Level_1 button.</summary>
 public class BoardTests : GameTest
 {
     public BoardTests()

@@ -4,7 +4,7 @@ using CotcSdk;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Cloud backend, logins and sync (jobs 4's push, 6, 7, 8, 9) against the server stand-in.</summary>
+/// <summary>Cloud backend, logins and sync against the server stand-in.</summary>
 public class CloudTests : GameTest
 {
     const string NewMap = "{\"LevelsOpened\":{\"Level_1\":1}}";
@@ -36,7 +36,7 @@ public class CloudTests : GameTest
     }
 
     [Fact]
-    public void Job4_ProgressChangesArePushedToTheCloudMap()
+    public void ProgressChangesArePushedToTheCloudMap()
     {
         Progress(1);
         PlayerInfoManager.ins.AddCompletedAndUpdateStarLevel(1, 1, 2);
@@ -47,7 +47,7 @@ public class CloudTests : GameTest
     }
 
     [Fact]
-    public void Job6_ResumedStartChecksTheServerRebuildsAnEditedMapAndWritesStatus()
+    public void ResumedStartChecksTheServerRebuildsAnEditedMapAndWritesStatus()
     {
         string id = Id;
         CloudServer.Store(id)["Map_1"] = Bundle.FromJson("{\"LevelsOpened\":{\"Level_1\":2}}");
@@ -58,7 +58,7 @@ public class CloudTests : GameTest
     }
 
     [Fact]
-    public void Job7_AnonymousGamerIsCreatedResumedLoggedOutAndLoggedInWithCredentials()
+    public void AnonymousGamerIsCreatedResumedLoggedOutAndLoggedInWithCredentials()
     {
         string id = Id, secret = PlayerPrefs.GetString("GamerSecret");
         Assert.Equal(id, PlayerPrefs.GetString("GamerID"));
@@ -78,7 +78,7 @@ public class CloudTests : GameTest
     }
 
     [Fact]
-    public void Job7_CredentialsUnknownToTheServerFallBackToANewAnonymousGamer()
+    public void CredentialsUnknownToTheServerFallBackToANewAnonymousGamer()
     {
         string id = Id;
         CloudServer.Reset();
@@ -90,7 +90,7 @@ public class CloudTests : GameTest
     }
 
     [Fact]
-    public void Job8_FacebookButtonSignsInLinksResumesAndLogsOut()
+    public void FacebookButtonSignsInLinksResumesAndLogsOut()
     {
         string anonymous = Id;
         FacebookLogin("cancel");
@@ -113,7 +113,7 @@ public class CloudTests : GameTest
     [Theory]
     [InlineData(false)]
     [InlineData(true)]
-    public void Job9_OfflineChangesAreCopiedUpOnceWhenBackOnline(bool startedOffline)
+    public void OfflineChangesAreCopiedUpOnceWhenBackOnline(bool startedOffline)
     {
         string id = Id;
         if (startedOffline)

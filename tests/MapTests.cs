@@ -12,7 +12,7 @@ public class MapTests : GameTest
         return Commands.Find(name).activeSelf;
     }
 
-    // Job 11: the map's sound buttons and icons, kept across runs; the music fades to the board's and back.
+    // The map's sound buttons and icons, kept across runs; the music fades to the board's and back.
     [Fact]
     public void MapSoundSettingsAreKeptAndMusicFadesToTheBoardAndBack()
     {
@@ -37,7 +37,7 @@ public class MapTests : GameTest
         Assert.Equal(1f, Sound.musicSource.volume);
     }
 
-    // Job 17: the panel's opening event, then mouse swipes and arrows through the six Zupers.
+    // The panel's opening event, then mouse swipes and arrows through the six Zupers.
     [Fact]
     public void UpgradePanelStepsThroughTheSixZupers()
     {
@@ -82,7 +82,7 @@ public class MapTests : GameTest
         Assert.Equal("Color_Multi", helper.Skeleton.Skin.Name);
     }
 
-    // Job 23: the map opens on the last map played, camera there, with the Facebook state.
+    // The map opens on the last map played, camera there, with the Facebook state.
     [Fact]
     public void MapOpensOnTheLastMapPlayedWithItsCameraAndFacebookState()
     {

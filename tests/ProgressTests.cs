@@ -24,7 +24,7 @@ public class ProgressTests : GameTest
     }
 
     [Fact]
-    public void Job3_FirstRunDefaultsAreSavedReadBackAndDeleteFileStartsAgain()
+    public void FirstRunDefaultsAreSavedReadBackAndDeleteFileStartsAgain()
     {
         Assert.Contains("\"lastMapPlayed\":1,\"lastLevelPlayed\":0", FileData);
         Assert.Contains("\"maps\":[{\"open\":[1],\"completed\":[],\"stars\":[]}]", FileData);
@@ -44,7 +44,7 @@ public class ProgressTests : GameTest
     }
 
     [Fact]
-    public void Job4_LevelProgressionBookkeeping()
+    public void LevelProgressionBookkeeping()
     {
         P.AddCompletedAndUpdateStarLevel(1, 1, 2);
         P.AddNewOpenLevel(1, 2);
@@ -65,7 +65,7 @@ public class ProgressTests : GameTest
     }
 
     [Fact]
-    public void Job5_BrokenProgressFileIsRepairedOnMapStart()
+    public void BrokenProgressFileIsRepairedOnMapStart()
     {
         File.WriteAllText(Path.Combine(data, "fileData"), FileData.Replace("\"open\":[1]", "\"open\":[2,1,3]")
             .Replace("\"completed\":[]", "\"completed\":[1,2]").Replace("\"stars\":[]", "\"stars\":[\"1_2\",\"2_1\"]"));
@@ -75,7 +75,7 @@ public class ProgressTests : GameTest
     }
 
     [Fact]
-    public void Job22_ConfigsAreCopiedAndOverwrittenOnStart()
+    public void ConfigsAreCopiedAndOverwrittenOnStart()
     {
         foreach (string kind in new[] { "Levels", "Quests" })
         {
@@ -89,7 +89,7 @@ public class ProgressTests : GameTest
     }
 
     [Fact]
-    public void Job23_LevelButtonRecordsTheLevelAndLoadsTheBoard()
+    public void LevelButtonRecordsTheLevelAndLoadsTheBoard()
     {
         MapController.mapNumber = MapController.levelNumberVase = 0;
         Do("click Level_1 Button.onClick", "frames 5");
