@@ -233,7 +233,7 @@ public static class Scenes
         ZoonyTrackAnimation track = zoony.AddComponent<ZoonyTrackAnimation>();
         track.minTime = 1;
         track.maxTime = 3;
-        track.trackAnimation = new List<TrcakAniamtion> { new TrcakAniamtion { blinkAnimation = "blink" } };
+        track.trackAnimation = new List<TrackAnimation> { new TrackAnimation { blinkAnimation = "blink" } };
 
         ZoonyMovementAnimation movement = zoony.AddComponent<ZoonyMovementAnimation>();
         movement.audioSource = audio.zoonyAudioSource;

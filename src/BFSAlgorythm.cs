@@ -12,14 +12,14 @@ public class BFSAlgorythm
 	private Queue<IntVector2> _queue;
 
 	/// <summary>
-	/// Changes ar in place: finish becomes 0, visited cells get their distance, and start holds
+	/// Changes grid in place: finish becomes 0, visited cells get their distance, and start holds
 	/// 20000 until it is reached. Passable unvisited cells must start above any reachable distance
 	/// or they are never entered; -5 marks a blocked cell. If start equals finish, the 0 overwrites
 	/// the marker and the result is empty.
 	/// </summary>
-	public IntVector2[] SearchPath(int[,] ar, IntVector2 start, IntVector2 finish)
+	public IntVector2[] SearchPath(int[,] grid, IntVector2 start, IntVector2 finish)
 	{
-		_map = ar;
+		_map = grid;
 		_queue = new Queue<IntVector2>();
 
 		_queue.Enqueue(finish);
@@ -70,21 +70,21 @@ public class BFSAlgorythm
 		{
 			return false;
 		}
-		int num = _map[current.x, current.y];
-		int num2 = _map[next.x, next.y];
+		int currentDistance = _map[current.x, current.y];
+		int nextValue = _map[next.x, next.y];
 		// Only a strictly larger value is overwritten, which keeps visited cells from being queued
 		// again and lets the 20000 start marker be detected.
-		if (num2 > num)
+		if (nextValue > currentDistance)
 		{
 			_queue.Enqueue(next);
 			// When the start is hit, this holds the distance of the start's neighbour, which sets
 			// the path length.
-			_level = num;
+			_level = currentDistance;
 			if (_map[next.x, next.y] == 20000)
 			{
 				return true;
 			}
-			_map[next.x, next.y] = num + 1;
+			_map[next.x, next.y] = currentDistance + 1;
 		}
 		return false;
 	}
@@ -102,27 +102,27 @@ public class BFSAlgorythm
 	private IntVector2[] BuildPath(IntVector2 pos)
 	{
 		IntVector2[] array = new IntVector2[_level + 1];
-		int num = _level + 1;
+		int distance = _level + 1;
 		for (int i = 0; i < _level + 1; i++)
 		{
-			num--;
+			distance--;
 			// Same wall rules as the search, seen from the cell being left.
-			if (((CheckBounds(pos.x - 1, pos.y, true) && (_map[pos.x - 1, pos.y] == num)) && (LevelController.ins._pathWall[pos.x, pos.y] != "WallVertical") && (LevelController.ins._pathWall[pos.x, pos.y] != "WallHor&Ver") && (LevelController.ins._pathWall[pos.x, pos.y] != "WallCrackVertical") && (LevelController.ins._pathWall[pos.x, pos.y] != "WallCrackHor&Ver") && (LevelController.ins._pathWall[pos.x, pos.y] != "WallStoneVertical") && (LevelController.ins._pathWall[pos.x, pos.y] != "WallStoneHor&Ver")))
+			if (((CheckBounds(pos.x - 1, pos.y, true) && (_map[pos.x - 1, pos.y] == distance)) && (LevelController.ins._pathWall[pos.x, pos.y] != "WallVertical") && (LevelController.ins._pathWall[pos.x, pos.y] != "WallHor&Ver") && (LevelController.ins._pathWall[pos.x, pos.y] != "WallCrackVertical") && (LevelController.ins._pathWall[pos.x, pos.y] != "WallCrackHor&Ver") && (LevelController.ins._pathWall[pos.x, pos.y] != "WallStoneVertical") && (LevelController.ins._pathWall[pos.x, pos.y] != "WallStoneHor&Ver")))
 			{
 				array[i] = new IntVector2(pos.x - 1, pos.y);
 				pos = new IntVector2(pos.x - 1, pos.y);
 			}
-			else if (((CheckBounds(pos.x + 1, pos.y, true) && (_map[pos.x + 1, pos.y] == num)) && (LevelController.ins._pathWall[pos.x + 1, pos.y] != "WallVertical") && (LevelController.ins._pathWall[pos.x + 1, pos.y] != "WallHor&Ver") && (LevelController.ins._pathWall[pos.x + 1, pos.y] != "WallCrackVertical") && (LevelController.ins._pathWall[pos.x + 1, pos.y] != "WallCrackHor&Ver") && (LevelController.ins._pathWall[pos.x + 1, pos.y] != "WallStoneVertical") && (LevelController.ins._pathWall[pos.x + 1, pos.y] != "WallStoneHor&Ver")))
+			else if (((CheckBounds(pos.x + 1, pos.y, true) && (_map[pos.x + 1, pos.y] == distance)) && (LevelController.ins._pathWall[pos.x + 1, pos.y] != "WallVertical") && (LevelController.ins._pathWall[pos.x + 1, pos.y] != "WallHor&Ver") && (LevelController.ins._pathWall[pos.x + 1, pos.y] != "WallCrackVertical") && (LevelController.ins._pathWall[pos.x + 1, pos.y] != "WallCrackHor&Ver") && (LevelController.ins._pathWall[pos.x + 1, pos.y] != "WallStoneVertical") && (LevelController.ins._pathWall[pos.x + 1, pos.y] != "WallStoneHor&Ver")))
 			{
 				array[i] = new IntVector2(pos.x + 1, pos.y);
 				pos = new IntVector2(pos.x + 1, pos.y);
 			}
-			else if (((CheckBounds(pos.x, pos.y - 1, true) && (_map[pos.x, pos.y - 1] == num)) && (LevelController.ins._pathWall[pos.x, pos.y - 1] != "WallHorizontal") && (LevelController.ins._pathWall[pos.x, pos.y - 1] != "WallHor&Ver") && (LevelController.ins._pathWall[pos.x, pos.y - 1] != "WallCrackHorizontal") && (LevelController.ins._pathWall[pos.x, pos.y - 1] != "WallCrackHor&Ver") && (LevelController.ins._pathWall[pos.x, pos.y - 1] != "WallStoneHorizontal") && (LevelController.ins._pathWall[pos.x, pos.y - 1] != "WallStoneHor&Ver")))
+			else if (((CheckBounds(pos.x, pos.y - 1, true) && (_map[pos.x, pos.y - 1] == distance)) && (LevelController.ins._pathWall[pos.x, pos.y - 1] != "WallHorizontal") && (LevelController.ins._pathWall[pos.x, pos.y - 1] != "WallHor&Ver") && (LevelController.ins._pathWall[pos.x, pos.y - 1] != "WallCrackHorizontal") && (LevelController.ins._pathWall[pos.x, pos.y - 1] != "WallCrackHor&Ver") && (LevelController.ins._pathWall[pos.x, pos.y - 1] != "WallStoneHorizontal") && (LevelController.ins._pathWall[pos.x, pos.y - 1] != "WallStoneHor&Ver")))
 			{
 				array[i] = new IntVector2(pos.x, pos.y - 1);
 				pos = new IntVector2(pos.x, pos.y - 1);
 			}
-			else if (((CheckBounds(pos.x, pos.y + 1, true) && (_map[pos.x, pos.y + 1] == num)) && (LevelController.ins._pathWall[pos.x, pos.y] != "WallHorizontal") && (LevelController.ins._pathWall[pos.x, pos.y] != "WallHor&Ver") && (LevelController.ins._pathWall[pos.x, pos.y] != "WallCrackHorizontal") && (LevelController.ins._pathWall[pos.x, pos.y] != "WallCrackHor&Ver") && (LevelController.ins._pathWall[pos.x, pos.y] != "WallStoneHorizontal") && (LevelController.ins._pathWall[pos.x, pos.y] != "WallStoneHor&Ver")))
+			else if (((CheckBounds(pos.x, pos.y + 1, true) && (_map[pos.x, pos.y + 1] == distance)) && (LevelController.ins._pathWall[pos.x, pos.y] != "WallHorizontal") && (LevelController.ins._pathWall[pos.x, pos.y] != "WallHor&Ver") && (LevelController.ins._pathWall[pos.x, pos.y] != "WallCrackHorizontal") && (LevelController.ins._pathWall[pos.x, pos.y] != "WallCrackHor&Ver") && (LevelController.ins._pathWall[pos.x, pos.y] != "WallStoneHorizontal") && (LevelController.ins._pathWall[pos.x, pos.y] != "WallStoneHor&Ver")))
 			{
 				array[i] = new IntVector2(pos.x, pos.y + 1);
 				pos = new IntVector2(pos.x, pos.y + 1);

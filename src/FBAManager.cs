@@ -152,13 +152,13 @@ public class FBAManager : MonoBehaviour
     public void BoughtMana(string des)
     {
         // The description is used as both the parameter name and its value.
-        FirebaseAnalytics.LogEvent("Bought_Mana", des, des); ;
+        FirebaseAnalytics.LogEvent("Bought_Mana", des, des);
     }
 
     public void ManaCollecting(string mana)
     {
         // For "50" the parameter name and value are both "50 Mana".
-        FirebaseAnalytics.LogEvent("Mana_Collecting", mana + " Mana", mana + " Mana"); ;
+        FirebaseAnalytics.LogEvent("Mana_Collecting", mana + " Mana", mana + " Mana");
     }
 
     //-------------------------------------------------------------------------------------------------------------------------

@@ -12,11 +12,11 @@ public partial class LevelController : MonoBehaviour
     /// build up in allPositionsAvailable across calls. The drag cell must lie inside the grid,
     /// because each walk tests only the edge it moves toward.
     /// </summary>
-    void ShowAvailableZoonyForSelecting(MathTools.IntVector2 cellPositionWhenMouesDrag)
+    void ShowAvailableZoonyForSelecting(MathTools.IntVector2 cellPositionWhenMouseDrag)
     {
         if (_actionState == ActionState.RemoveRow)
         {
-            int tempX = cellPositionWhenMouesDrag.x;
+            int tempX = cellPositionWhenMouseDrag.x;
 
             // Rightward walk of redPower steps, counting the start cell. With redPower 3 and a
             // drag at x 4, this walk covers x 4, 5 and 6 and the next covers 3 and 2, so the row
@@ -26,12 +26,12 @@ public partial class LevelController : MonoBehaviour
                 // A cell already in allPositionsAvailable, from this walk or an earlier call, is
                 // skipped. It is neither highlighted again nor bounds-tested, but it still uses up
                 // one step.
-                if (!allPositionsAvailable.Contains(new MathTools.IntVector2(tempX, cellPositionWhenMouesDrag.y)))
+                if (!allPositionsAvailable.Contains(new MathTools.IntVector2(tempX, cellPositionWhenMouseDrag.y)))
                 {
                     // The cell is stored before the bounds test, so the first cell past the edge
                     // also lands in allPositionsAvailable. The break then ends the walk before
                     // _map is indexed with it.
-                    allPositionsAvailable.Add(new MathTools.IntVector2(tempX, cellPositionWhenMouesDrag.y));
+                    allPositionsAvailable.Add(new MathTools.IntVector2(tempX, cellPositionWhenMouseDrag.y));
                     if (tempX >= _model.level.levelWidth)
                         break;
 
@@ -40,25 +40,25 @@ public partial class LevelController : MonoBehaviour
                     // substring of the object name. The mushroom and slime tests read
                     // _mapOfGrowingObjects and _mapOfSlime without a null check. Those layers must
                     // therefore hold an object wherever the map tile's name says it is growing.
-                    if (_model._map[tempX, cellPositionWhenMouesDrag.y] != null &&
-                        _model._map[tempX, cellPositionWhenMouesDrag.y].name.Contains("Zoony"))
+                    if (_model._map[tempX, cellPositionWhenMouseDrag.y] != null &&
+                        _model._map[tempX, cellPositionWhenMouseDrag.y].name.Contains("Zoony"))
                     {
                         // The last argument names the layer that holds the creature: "map" for
                         // _map, "mushroom" for _mapOfGrowingObjects, "slime" for _mapOfSlime.
-                        SetZoonyAnimationZuperSelected(tempX, cellPositionWhenMouesDrag.y, "map");
+                        SetZoonyAnimationZuperSelected(tempX, cellPositionWhenMouseDrag.y, "map");
                     }
-                    else if (_model._map[tempX, cellPositionWhenMouesDrag.y] != null &&
-                             _model._map[tempX, cellPositionWhenMouesDrag.y].name.Contains("MushroomGrowing") &&
-                             _model._mapOfGrowingObjects[tempX, cellPositionWhenMouesDrag.y].name.Contains("Zoony"))
+                    else if (_model._map[tempX, cellPositionWhenMouseDrag.y] != null &&
+                             _model._map[tempX, cellPositionWhenMouseDrag.y].name.Contains("MushroomGrowing") &&
+                             _model._mapOfGrowingObjects[tempX, cellPositionWhenMouseDrag.y].name.Contains("Zoony"))
                     {
-                        SetZoonyAnimationZuperSelected(tempX, cellPositionWhenMouesDrag.y, "mushroom");
+                        SetZoonyAnimationZuperSelected(tempX, cellPositionWhenMouseDrag.y, "mushroom");
 
                     }
-                    else if (_model._map[tempX, cellPositionWhenMouesDrag.y] != null &&
-                             _model._map[tempX, cellPositionWhenMouesDrag.y].name.Contains("SlimeGrowing") &&
-                             _model._mapOfSlime[tempX, cellPositionWhenMouesDrag.y].name.Contains("Zoony"))
+                    else if (_model._map[tempX, cellPositionWhenMouseDrag.y] != null &&
+                             _model._map[tempX, cellPositionWhenMouseDrag.y].name.Contains("SlimeGrowing") &&
+                             _model._mapOfSlime[tempX, cellPositionWhenMouseDrag.y].name.Contains("Zoony"))
                     {
-                        SetZoonyAnimationZuperSelected(tempX, cellPositionWhenMouesDrag.y, "slime");
+                        SetZoonyAnimationZuperSelected(tempX, cellPositionWhenMouseDrag.y, "slime");
                     }
                 }
 
@@ -67,33 +67,33 @@ public partial class LevelController : MonoBehaviour
 
             // Leftward walk. The start cell is already recorded, so its step is spent on the skip
             // and this walk reaches at most redPower - 1 new cells.
-            tempX = cellPositionWhenMouesDrag.x;
+            tempX = cellPositionWhenMouseDrag.x;
             for (int i = 0; i < redPower; i++)
             {
-                if (!allPositionsAvailable.Contains(new MathTools.IntVector2(tempX, cellPositionWhenMouesDrag.y)))
+                if (!allPositionsAvailable.Contains(new MathTools.IntVector2(tempX, cellPositionWhenMouseDrag.y)))
                 {
-                    allPositionsAvailable.Add(new MathTools.IntVector2(tempX, cellPositionWhenMouesDrag.y));
+                    allPositionsAvailable.Add(new MathTools.IntVector2(tempX, cellPositionWhenMouseDrag.y));
                     // Only the left edge is tested here; the row index y is taken as in range.
                     if (tempX < 0)
                         break;
 
-                    if (_model._map[tempX, cellPositionWhenMouesDrag.y] != null &&
-                        _model._map[tempX, cellPositionWhenMouesDrag.y].name.Contains("Zoony"))
+                    if (_model._map[tempX, cellPositionWhenMouseDrag.y] != null &&
+                        _model._map[tempX, cellPositionWhenMouseDrag.y].name.Contains("Zoony"))
                     {
-                        SetZoonyAnimationZuperSelected(tempX, cellPositionWhenMouesDrag.y, "map");
+                        SetZoonyAnimationZuperSelected(tempX, cellPositionWhenMouseDrag.y, "map");
                     }
-                    else if (_model._map[tempX, cellPositionWhenMouesDrag.y] != null &&
-                             _model._map[tempX, cellPositionWhenMouesDrag.y].name.Contains("MushroomGrowing") &&
-                             _model._mapOfGrowingObjects[tempX, cellPositionWhenMouesDrag.y].name.Contains("Zoony"))
+                    else if (_model._map[tempX, cellPositionWhenMouseDrag.y] != null &&
+                             _model._map[tempX, cellPositionWhenMouseDrag.y].name.Contains("MushroomGrowing") &&
+                             _model._mapOfGrowingObjects[tempX, cellPositionWhenMouseDrag.y].name.Contains("Zoony"))
                     {
-                        SetZoonyAnimationZuperSelected(tempX, cellPositionWhenMouesDrag.y, "mushroom");
+                        SetZoonyAnimationZuperSelected(tempX, cellPositionWhenMouseDrag.y, "mushroom");
 
                     }
-                    else if (_model._map[tempX, cellPositionWhenMouesDrag.y] != null &&
-                             _model._map[tempX, cellPositionWhenMouesDrag.y].name.Contains("SlimeGrowing") &&
-                             _model._mapOfSlime[tempX, cellPositionWhenMouesDrag.y].name.Contains("Zoony"))
+                    else if (_model._map[tempX, cellPositionWhenMouseDrag.y] != null &&
+                             _model._map[tempX, cellPositionWhenMouseDrag.y].name.Contains("SlimeGrowing") &&
+                             _model._mapOfSlime[tempX, cellPositionWhenMouseDrag.y].name.Contains("Zoony"))
                     {
-                        SetZoonyAnimationZuperSelected(tempX, cellPositionWhenMouesDrag.y, "slime");
+                        SetZoonyAnimationZuperSelected(tempX, cellPositionWhenMouseDrag.y, "slime");
                     }
                 }
 
@@ -105,33 +105,33 @@ public partial class LevelController : MonoBehaviour
         {
             // The column walks mirror the row walks: first toward larger y, then toward smaller y,
             // each of bluePower steps.
-            int tempY = cellPositionWhenMouesDrag.y;
+            int tempY = cellPositionWhenMouseDrag.y;
             for (int i = 0; i < bluePower; i++)
             {
-                if (!allPositionsAvailable.Contains(new MathTools.IntVector2(cellPositionWhenMouesDrag.x, tempY)))
+                if (!allPositionsAvailable.Contains(new MathTools.IntVector2(cellPositionWhenMouseDrag.x, tempY)))
                 {
-                    allPositionsAvailable.Add(new MathTools.IntVector2(cellPositionWhenMouesDrag.x, tempY));
+                    allPositionsAvailable.Add(new MathTools.IntVector2(cellPositionWhenMouseDrag.x, tempY));
                     if (tempY >= _model.level.levelHeight)
                         break;
 
-                    if (_model._map[cellPositionWhenMouesDrag.x, tempY] != null &&
-                        _model._map[cellPositionWhenMouesDrag.x, tempY].name.Contains("Zoony"))
+                    if (_model._map[cellPositionWhenMouseDrag.x, tempY] != null &&
+                        _model._map[cellPositionWhenMouseDrag.x, tempY].name.Contains("Zoony"))
                     {
-                        SetZoonyAnimationZuperSelected(cellPositionWhenMouesDrag.x, tempY, "map");
+                        SetZoonyAnimationZuperSelected(cellPositionWhenMouseDrag.x, tempY, "map");
                     }
-                    else if (_model._map[cellPositionWhenMouesDrag.x, tempY] != null &&
-                             _model._map[cellPositionWhenMouesDrag.x, tempY].name.Contains("MushroomGrowing") &&
-                             _model._mapOfGrowingObjects[cellPositionWhenMouesDrag.x, tempY].name.Contains("Zoony"))
+                    else if (_model._map[cellPositionWhenMouseDrag.x, tempY] != null &&
+                             _model._map[cellPositionWhenMouseDrag.x, tempY].name.Contains("MushroomGrowing") &&
+                             _model._mapOfGrowingObjects[cellPositionWhenMouseDrag.x, tempY].name.Contains("Zoony"))
                     {
-                        SetZoonyAnimationZuperSelected(cellPositionWhenMouesDrag.x, tempY, "mushroom");
+                        SetZoonyAnimationZuperSelected(cellPositionWhenMouseDrag.x, tempY, "mushroom");
 
 
                     }
-                    else if (_model._map[cellPositionWhenMouesDrag.x, tempY] != null &&
-                             _model._map[cellPositionWhenMouesDrag.x, tempY].name.Contains("SlimeGrowing") &&
-                             _model._mapOfSlime[cellPositionWhenMouesDrag.x, tempY].name.Contains("Zoony"))
+                    else if (_model._map[cellPositionWhenMouseDrag.x, tempY] != null &&
+                             _model._map[cellPositionWhenMouseDrag.x, tempY].name.Contains("SlimeGrowing") &&
+                             _model._mapOfSlime[cellPositionWhenMouseDrag.x, tempY].name.Contains("Zoony"))
                     {
-                        SetZoonyAnimationZuperSelected(cellPositionWhenMouesDrag.x, tempY, "slime");
+                        SetZoonyAnimationZuperSelected(cellPositionWhenMouseDrag.x, tempY, "slime");
                     }
                 }
 
@@ -140,32 +140,32 @@ public partial class LevelController : MonoBehaviour
 
             // Walk toward smaller y. The start cell is skipped here, so it reaches at most
             // bluePower - 1 new cells.
-            tempY = cellPositionWhenMouesDrag.y;
+            tempY = cellPositionWhenMouseDrag.y;
             for (int i = 0; i < bluePower; i++)
             {
-                if (!allPositionsAvailable.Contains(new MathTools.IntVector2(cellPositionWhenMouesDrag.x, tempY)))
+                if (!allPositionsAvailable.Contains(new MathTools.IntVector2(cellPositionWhenMouseDrag.x, tempY)))
                 {
-                    allPositionsAvailable.Add(new MathTools.IntVector2(cellPositionWhenMouesDrag.x, tempY));
+                    allPositionsAvailable.Add(new MathTools.IntVector2(cellPositionWhenMouseDrag.x, tempY));
                     if (tempY < 0)
                         break;
 
-                    if (_model._map[cellPositionWhenMouesDrag.x, tempY] != null &&
-                        _model._map[cellPositionWhenMouesDrag.x, tempY].name.Contains("Zoony"))
+                    if (_model._map[cellPositionWhenMouseDrag.x, tempY] != null &&
+                        _model._map[cellPositionWhenMouseDrag.x, tempY].name.Contains("Zoony"))
                     {
-                        SetZoonyAnimationZuperSelected(cellPositionWhenMouesDrag.x, tempY, "map");
+                        SetZoonyAnimationZuperSelected(cellPositionWhenMouseDrag.x, tempY, "map");
                     }
-                    else if (_model._map[cellPositionWhenMouesDrag.x, tempY] != null &&
-                             _model._map[cellPositionWhenMouesDrag.x, tempY].name.Contains("MushroomGrowing") &&
-                             _model._mapOfGrowingObjects[cellPositionWhenMouesDrag.x, tempY].name.Contains("Zoony"))
+                    else if (_model._map[cellPositionWhenMouseDrag.x, tempY] != null &&
+                             _model._map[cellPositionWhenMouseDrag.x, tempY].name.Contains("MushroomGrowing") &&
+                             _model._mapOfGrowingObjects[cellPositionWhenMouseDrag.x, tempY].name.Contains("Zoony"))
                     {
-                        SetZoonyAnimationZuperSelected(cellPositionWhenMouesDrag.x, tempY, "mushroom");
+                        SetZoonyAnimationZuperSelected(cellPositionWhenMouseDrag.x, tempY, "mushroom");
 
                     }
-                    else if (_model._map[cellPositionWhenMouesDrag.x, tempY] != null &&
-                             _model._map[cellPositionWhenMouesDrag.x, tempY].name.Contains("SlimeGrowing") &&
-                             _model._mapOfSlime[cellPositionWhenMouesDrag.x, tempY].name.Contains("Zoony"))
+                    else if (_model._map[cellPositionWhenMouseDrag.x, tempY] != null &&
+                             _model._map[cellPositionWhenMouseDrag.x, tempY].name.Contains("SlimeGrowing") &&
+                             _model._mapOfSlime[cellPositionWhenMouseDrag.x, tempY].name.Contains("Zoony"))
                     {
-                        SetZoonyAnimationZuperSelected(cellPositionWhenMouesDrag.x, tempY, "slime");
+                        SetZoonyAnimationZuperSelected(cellPositionWhenMouseDrag.x, tempY, "slime");
                     }
                 }
 
@@ -177,8 +177,8 @@ public partial class LevelController : MonoBehaviour
             // Four diagonal walks of greenPower steps each form an X centred on the drag cell. The
             // start cell is new only in the first walk, so the X covers at most 4 * greenPower - 3
             // cells. With greenPower 2 that is the centre plus one cell per arm, 5 cells.
-            int tempX = cellPositionWhenMouesDrag.x;
-            int tempY = cellPositionWhenMouesDrag.y;
+            int tempX = cellPositionWhenMouseDrag.x;
+            int tempY = cellPositionWhenMouseDrag.y;
             for (int i = 0; i < greenPower; i++)
             {
                 if (!allPositionsAvailable.Contains(new MathTools.IntVector2(tempX, tempY)))
@@ -217,8 +217,8 @@ public partial class LevelController : MonoBehaviour
             }
 
             // Walk toward smaller x and smaller y.
-            tempX = cellPositionWhenMouesDrag.x;
-            tempY = cellPositionWhenMouesDrag.y;
+            tempX = cellPositionWhenMouseDrag.x;
+            tempY = cellPositionWhenMouseDrag.y;
             for (int i = 0; i < greenPower; i++)
             {
                 if (!allPositionsAvailable.Contains(new MathTools.IntVector2(tempX, tempY)))
@@ -253,8 +253,8 @@ public partial class LevelController : MonoBehaviour
             }
 
             // Walk toward larger x and smaller y.
-            tempX = cellPositionWhenMouesDrag.x;
-            tempY = cellPositionWhenMouesDrag.y;
+            tempX = cellPositionWhenMouseDrag.x;
+            tempY = cellPositionWhenMouseDrag.y;
             for (int i = 0; i < greenPower; i++)
             {
                 if (!allPositionsAvailable.Contains(new MathTools.IntVector2(tempX, tempY)))
@@ -289,8 +289,8 @@ public partial class LevelController : MonoBehaviour
             }
 
             // Walk toward smaller x and larger y.
-            tempX = cellPositionWhenMouesDrag.x;
-            tempY = cellPositionWhenMouesDrag.y;
+            tempX = cellPositionWhenMouseDrag.x;
+            tempY = cellPositionWhenMouseDrag.y;
             for (int i = 0; i < greenPower; i++)
             {
                 if (!allPositionsAvailable.Contains(new MathTools.IntVector2(tempX, tempY)))
@@ -329,9 +329,9 @@ public partial class LevelController : MonoBehaviour
     /// <summary>
     /// Records (x, y) once in allPositionsSelected, then spawns a particle effect coloured by the
     /// action state if the cell holds a creature. For any other cell it appends null to
-    /// allParticals, so code that reads that list has to allow null entries.
+    /// allParticles, so code that reads that list has to allow null entries.
     /// </summary>
-    void ShowParticlTest(int x, int y)
+    void ShowParticle(int x, int y)
     {
         // A duplicate position is not stored again, but the effect below is still spawned on every
         // call.
@@ -341,7 +341,7 @@ public partial class LevelController : MonoBehaviour
         }
 
         // && binds tighter than ||, so this is the same three-way creature test the walks use:
-        // direct, inside a mushroom, or inside slime. The calls in ShowAvailableZoonyForSelecting2
+        // direct, inside a mushroom, or inside slime. The calls in SelectAvailableZoony
         // come only after that test has passed.
         if (_model._map[x, y] != null &&
             _model._map[x, y].name.Contains("Zoony") ||
@@ -365,19 +365,16 @@ public partial class LevelController : MonoBehaviour
                     case ActionState.RemoveDiagonal:
                         // Resources.Load runs on every call. The path must resolve under a
                         // Resources folder, since Instantiate rejects a null original.
-                        GameObject ChestEffect =
-                            (GameObject) Instantiate(Resources.Load("Particals/PFX_P_Match_v1_green", typeof(GameObject)), position, rotationAngle);
-                        allParticals.Add(ChestEffect);
+                        allParticles.Add(
+                            (GameObject) Instantiate(Resources.Load("Particals/PFX_P_Match_v1_green", typeof(GameObject)), position, rotationAngle));
                         break;
                     case ActionState.RemoveRow:
-                         GameObject ChestEffect2 =
-                            (GameObject) Instantiate(Resources.Load("Particals/PFX_P_Match_v1_red", typeof(GameObject)), position, rotationAngle);
-                        allParticals.Add(ChestEffect2);
+                        allParticles.Add(
+                            (GameObject) Instantiate(Resources.Load("Particals/PFX_P_Match_v1_red", typeof(GameObject)), position, rotationAngle));
                         break;
                     case ActionState.RemoveColumn:
-                         GameObject ChestEffect3 =
-                            (GameObject) Instantiate(Resources.Load("Particals/PFX_P_Match_v1_blue", typeof(GameObject)), position, rotationAngle);
-                        allParticals.Add(ChestEffect3);
+                        allParticles.Add(
+                            (GameObject) Instantiate(Resources.Load("Particals/PFX_P_Match_v1_blue", typeof(GameObject)), position, rotationAngle));
                         break;
                 }
         }
@@ -385,56 +382,55 @@ public partial class LevelController : MonoBehaviour
         else
         {
             // For a non-creature cell a null entry is appended in place of an effect.
-            GameObject ChestEffect = null;
-            allParticals.Add(ChestEffect);
+            allParticles.Add(null);
         }
 
     }
     /// <summary>
     /// Same walks as ShowAvailableZoonyForSelecting, with the same bounds, de-duplication and layer
-    /// order. Each creature cell reached is also passed to ShowParticlTest, which records it as
+    /// order. Each creature cell reached is also passed to ShowParticle, which records it as
     /// selected and spawns its effect. Cells skipped because allPositionsAvailable already holds
     /// them get neither the effect nor the selection record.
     /// </summary>
-    void ShowAvailableZoonyForSelecting2(MathTools.IntVector2 cellPositionWhenMouesDrag)
+    void SelectAvailableZoony(MathTools.IntVector2 cellPositionWhenMouseDrag)
     {
         if (_actionState == ActionState.RemoveRow)
         {
-            int tempX = cellPositionWhenMouesDrag.x;
+            int tempX = cellPositionWhenMouseDrag.x;
 
             for (int i = 0; i < redPower; i++)
             {
-                if (!allPositionsAvailable.Contains(new MathTools.IntVector2(tempX, cellPositionWhenMouesDrag.y)))
+                if (!allPositionsAvailable.Contains(new MathTools.IntVector2(tempX, cellPositionWhenMouseDrag.y)))
                 {
-                    allPositionsAvailable.Add(new MathTools.IntVector2(tempX, cellPositionWhenMouesDrag.y));
+                    allPositionsAvailable.Add(new MathTools.IntVector2(tempX, cellPositionWhenMouseDrag.y));
                     // As in the first method, the off-grid cell is already in
                     // allPositionsAvailable when this break runs.
                     if (tempX >= _model.level.levelWidth)
                         break;
 
-                    if (_model._map[tempX, cellPositionWhenMouesDrag.y] != null &&
-                        _model._map[tempX, cellPositionWhenMouesDrag.y].name.Contains("Zoony"))
+                    if (_model._map[tempX, cellPositionWhenMouseDrag.y] != null &&
+                        _model._map[tempX, cellPositionWhenMouseDrag.y].name.Contains("Zoony"))
                     {
                         // In every branch below, the effect and the selection record come before
                         // the highlight.
-                        ShowParticlTest(tempX, cellPositionWhenMouesDrag.y);
-                        SetZoonyAnimationZuperSelected(tempX, cellPositionWhenMouesDrag.y, "map");
+                        ShowParticle(tempX, cellPositionWhenMouseDrag.y);
+                        SetZoonyAnimationZuperSelected(tempX, cellPositionWhenMouseDrag.y, "map");
                         
                     }
-                    else if (_model._map[tempX, cellPositionWhenMouesDrag.y] != null &&
-                             _model._map[tempX, cellPositionWhenMouesDrag.y].name.Contains("MushroomGrowing") &&
-                             _model._mapOfGrowingObjects[tempX, cellPositionWhenMouesDrag.y].name.Contains("Zoony"))
+                    else if (_model._map[tempX, cellPositionWhenMouseDrag.y] != null &&
+                             _model._map[tempX, cellPositionWhenMouseDrag.y].name.Contains("MushroomGrowing") &&
+                             _model._mapOfGrowingObjects[tempX, cellPositionWhenMouseDrag.y].name.Contains("Zoony"))
                     {
-                        ShowParticlTest(tempX, cellPositionWhenMouesDrag.y);
-                        SetZoonyAnimationZuperSelected(tempX, cellPositionWhenMouesDrag.y, "mushroom");
+                        ShowParticle(tempX, cellPositionWhenMouseDrag.y);
+                        SetZoonyAnimationZuperSelected(tempX, cellPositionWhenMouseDrag.y, "mushroom");
 
                     }
-                    else if (_model._map[tempX, cellPositionWhenMouesDrag.y] != null &&
-                             _model._map[tempX, cellPositionWhenMouesDrag.y].name.Contains("SlimeGrowing") &&
-                             _model._mapOfSlime[tempX, cellPositionWhenMouesDrag.y].name.Contains("Zoony"))
+                    else if (_model._map[tempX, cellPositionWhenMouseDrag.y] != null &&
+                             _model._map[tempX, cellPositionWhenMouseDrag.y].name.Contains("SlimeGrowing") &&
+                             _model._mapOfSlime[tempX, cellPositionWhenMouseDrag.y].name.Contains("Zoony"))
                     {
-                        ShowParticlTest(tempX, cellPositionWhenMouesDrag.y);
-                        SetZoonyAnimationZuperSelected(tempX, cellPositionWhenMouesDrag.y, "slime");
+                        ShowParticle(tempX, cellPositionWhenMouseDrag.y);
+                        SetZoonyAnimationZuperSelected(tempX, cellPositionWhenMouseDrag.y, "slime");
                     }
                 }
 
@@ -442,35 +438,35 @@ public partial class LevelController : MonoBehaviour
             }
 
             // Leftward walk; the start cell is skipped, leaving at most redPower - 1 new cells.
-            tempX = cellPositionWhenMouesDrag.x;
+            tempX = cellPositionWhenMouseDrag.x;
             for (int i = 0; i < redPower; i++)
             {
-                if (!allPositionsAvailable.Contains(new MathTools.IntVector2(tempX, cellPositionWhenMouesDrag.y)))
+                if (!allPositionsAvailable.Contains(new MathTools.IntVector2(tempX, cellPositionWhenMouseDrag.y)))
                 {
-                    allPositionsAvailable.Add(new MathTools.IntVector2(tempX, cellPositionWhenMouesDrag.y));
+                    allPositionsAvailable.Add(new MathTools.IntVector2(tempX, cellPositionWhenMouseDrag.y));
                     if (tempX < 0)
                         break;
 
-                    if (_model._map[tempX, cellPositionWhenMouesDrag.y] != null &&
-                        _model._map[tempX, cellPositionWhenMouesDrag.y].name.Contains("Zoony"))
+                    if (_model._map[tempX, cellPositionWhenMouseDrag.y] != null &&
+                        _model._map[tempX, cellPositionWhenMouseDrag.y].name.Contains("Zoony"))
                     {
-                        ShowParticlTest(tempX, cellPositionWhenMouesDrag.y);
-                        SetZoonyAnimationZuperSelected(tempX, cellPositionWhenMouesDrag.y, "map");
+                        ShowParticle(tempX, cellPositionWhenMouseDrag.y);
+                        SetZoonyAnimationZuperSelected(tempX, cellPositionWhenMouseDrag.y, "map");
                     }
-                    else if (_model._map[tempX, cellPositionWhenMouesDrag.y] != null &&
-                             _model._map[tempX, cellPositionWhenMouesDrag.y].name.Contains("MushroomGrowing") &&
-                             _model._mapOfGrowingObjects[tempX, cellPositionWhenMouesDrag.y].name.Contains("Zoony"))
+                    else if (_model._map[tempX, cellPositionWhenMouseDrag.y] != null &&
+                             _model._map[tempX, cellPositionWhenMouseDrag.y].name.Contains("MushroomGrowing") &&
+                             _model._mapOfGrowingObjects[tempX, cellPositionWhenMouseDrag.y].name.Contains("Zoony"))
                     {
-                        ShowParticlTest(tempX, cellPositionWhenMouesDrag.y);
-                        SetZoonyAnimationZuperSelected(tempX, cellPositionWhenMouesDrag.y, "mushroom");
+                        ShowParticle(tempX, cellPositionWhenMouseDrag.y);
+                        SetZoonyAnimationZuperSelected(tempX, cellPositionWhenMouseDrag.y, "mushroom");
 
                     }
-                    else if (_model._map[tempX, cellPositionWhenMouesDrag.y] != null &&
-                             _model._map[tempX, cellPositionWhenMouesDrag.y].name.Contains("SlimeGrowing") &&
-                             _model._mapOfSlime[tempX, cellPositionWhenMouesDrag.y].name.Contains("Zoony"))
+                    else if (_model._map[tempX, cellPositionWhenMouseDrag.y] != null &&
+                             _model._map[tempX, cellPositionWhenMouseDrag.y].name.Contains("SlimeGrowing") &&
+                             _model._mapOfSlime[tempX, cellPositionWhenMouseDrag.y].name.Contains("Zoony"))
                     {
-                        ShowParticlTest(tempX, cellPositionWhenMouesDrag.y);
-                        SetZoonyAnimationZuperSelected(tempX, cellPositionWhenMouesDrag.y, "slime");
+                        ShowParticle(tempX, cellPositionWhenMouseDrag.y);
+                        SetZoonyAnimationZuperSelected(tempX, cellPositionWhenMouseDrag.y, "slime");
                     }
                 }
 
@@ -481,36 +477,36 @@ public partial class LevelController : MonoBehaviour
         else if (_actionState == ActionState.RemoveColumn)
         {
             // Column walks of bluePower steps, first toward larger y, then toward smaller y.
-            int tempY = cellPositionWhenMouesDrag.y;
+            int tempY = cellPositionWhenMouseDrag.y;
             for (int i = 0; i < bluePower; i++)
             {
-                if (!allPositionsAvailable.Contains(new MathTools.IntVector2(cellPositionWhenMouesDrag.x, tempY)))
+                if (!allPositionsAvailable.Contains(new MathTools.IntVector2(cellPositionWhenMouseDrag.x, tempY)))
                 {
-                    allPositionsAvailable.Add(new MathTools.IntVector2(cellPositionWhenMouesDrag.x, tempY));
+                    allPositionsAvailable.Add(new MathTools.IntVector2(cellPositionWhenMouseDrag.x, tempY));
                     if (tempY >= _model.level.levelHeight)
                         break;
 
-                    if (_model._map[cellPositionWhenMouesDrag.x, tempY] != null &&
-                        _model._map[cellPositionWhenMouesDrag.x, tempY].name.Contains("Zoony"))
+                    if (_model._map[cellPositionWhenMouseDrag.x, tempY] != null &&
+                        _model._map[cellPositionWhenMouseDrag.x, tempY].name.Contains("Zoony"))
                     {
-                        ShowParticlTest(cellPositionWhenMouesDrag.x, tempY);
-                        SetZoonyAnimationZuperSelected(cellPositionWhenMouesDrag.x, tempY, "map");
+                        ShowParticle(cellPositionWhenMouseDrag.x, tempY);
+                        SetZoonyAnimationZuperSelected(cellPositionWhenMouseDrag.x, tempY, "map");
                     }
-                    else if (_model._map[cellPositionWhenMouesDrag.x, tempY] != null &&
-                             _model._map[cellPositionWhenMouesDrag.x, tempY].name.Contains("MushroomGrowing") &&
-                             _model._mapOfGrowingObjects[cellPositionWhenMouesDrag.x, tempY].name.Contains("Zoony"))
+                    else if (_model._map[cellPositionWhenMouseDrag.x, tempY] != null &&
+                             _model._map[cellPositionWhenMouseDrag.x, tempY].name.Contains("MushroomGrowing") &&
+                             _model._mapOfGrowingObjects[cellPositionWhenMouseDrag.x, tempY].name.Contains("Zoony"))
                     {
-                        ShowParticlTest(cellPositionWhenMouesDrag.x, tempY);
-                        SetZoonyAnimationZuperSelected(cellPositionWhenMouesDrag.x, tempY, "mushroom");
+                        ShowParticle(cellPositionWhenMouseDrag.x, tempY);
+                        SetZoonyAnimationZuperSelected(cellPositionWhenMouseDrag.x, tempY, "mushroom");
 
 
                     }
-                    else if (_model._map[cellPositionWhenMouesDrag.x, tempY] != null &&
-                             _model._map[cellPositionWhenMouesDrag.x, tempY].name.Contains("SlimeGrowing") &&
-                             _model._mapOfSlime[cellPositionWhenMouesDrag.x, tempY].name.Contains("Zoony"))
+                    else if (_model._map[cellPositionWhenMouseDrag.x, tempY] != null &&
+                             _model._map[cellPositionWhenMouseDrag.x, tempY].name.Contains("SlimeGrowing") &&
+                             _model._mapOfSlime[cellPositionWhenMouseDrag.x, tempY].name.Contains("Zoony"))
                     {
-                        ShowParticlTest(cellPositionWhenMouesDrag.x, tempY);
-                        SetZoonyAnimationZuperSelected(cellPositionWhenMouesDrag.x, tempY, "slime");
+                        ShowParticle(cellPositionWhenMouseDrag.x, tempY);
+                        SetZoonyAnimationZuperSelected(cellPositionWhenMouseDrag.x, tempY, "slime");
                     }
                 }
 
@@ -519,35 +515,35 @@ public partial class LevelController : MonoBehaviour
 
             // Walk toward smaller y; the start cell is skipped, leaving at most bluePower - 1 new
             // cells.
-            tempY = cellPositionWhenMouesDrag.y;
+            tempY = cellPositionWhenMouseDrag.y;
             for (int i = 0; i < bluePower; i++)
             {
-                if (!allPositionsAvailable.Contains(new MathTools.IntVector2(cellPositionWhenMouesDrag.x, tempY)))
+                if (!allPositionsAvailable.Contains(new MathTools.IntVector2(cellPositionWhenMouseDrag.x, tempY)))
                 {
-                    allPositionsAvailable.Add(new MathTools.IntVector2(cellPositionWhenMouesDrag.x, tempY));
+                    allPositionsAvailable.Add(new MathTools.IntVector2(cellPositionWhenMouseDrag.x, tempY));
                     if (tempY < 0)
                         break;
 
-                    if (_model._map[cellPositionWhenMouesDrag.x, tempY] != null &&
-                        _model._map[cellPositionWhenMouesDrag.x, tempY].name.Contains("Zoony"))
+                    if (_model._map[cellPositionWhenMouseDrag.x, tempY] != null &&
+                        _model._map[cellPositionWhenMouseDrag.x, tempY].name.Contains("Zoony"))
                     {
-                        ShowParticlTest(cellPositionWhenMouesDrag.x, tempY);
-                        SetZoonyAnimationZuperSelected(cellPositionWhenMouesDrag.x, tempY, "map");
+                        ShowParticle(cellPositionWhenMouseDrag.x, tempY);
+                        SetZoonyAnimationZuperSelected(cellPositionWhenMouseDrag.x, tempY, "map");
                     }
-                    else if (_model._map[cellPositionWhenMouesDrag.x, tempY] != null &&
-                             _model._map[cellPositionWhenMouesDrag.x, tempY].name.Contains("MushroomGrowing") &&
-                             _model._mapOfGrowingObjects[cellPositionWhenMouesDrag.x, tempY].name.Contains("Zoony"))
+                    else if (_model._map[cellPositionWhenMouseDrag.x, tempY] != null &&
+                             _model._map[cellPositionWhenMouseDrag.x, tempY].name.Contains("MushroomGrowing") &&
+                             _model._mapOfGrowingObjects[cellPositionWhenMouseDrag.x, tempY].name.Contains("Zoony"))
                     {
-                        ShowParticlTest(cellPositionWhenMouesDrag.x, tempY);
-                        SetZoonyAnimationZuperSelected(cellPositionWhenMouesDrag.x, tempY, "mushroom");
+                        ShowParticle(cellPositionWhenMouseDrag.x, tempY);
+                        SetZoonyAnimationZuperSelected(cellPositionWhenMouseDrag.x, tempY, "mushroom");
 
                     }
-                    else if (_model._map[cellPositionWhenMouesDrag.x, tempY] != null &&
-                             _model._map[cellPositionWhenMouesDrag.x, tempY].name.Contains("SlimeGrowing") &&
-                             _model._mapOfSlime[cellPositionWhenMouesDrag.x, tempY].name.Contains("Zoony"))
+                    else if (_model._map[cellPositionWhenMouseDrag.x, tempY] != null &&
+                             _model._map[cellPositionWhenMouseDrag.x, tempY].name.Contains("SlimeGrowing") &&
+                             _model._mapOfSlime[cellPositionWhenMouseDrag.x, tempY].name.Contains("Zoony"))
                     {
-                        ShowParticlTest(cellPositionWhenMouesDrag.x, tempY);
-                        SetZoonyAnimationZuperSelected(cellPositionWhenMouesDrag.x, tempY, "slime");
+                        ShowParticle(cellPositionWhenMouseDrag.x, tempY);
+                        SetZoonyAnimationZuperSelected(cellPositionWhenMouseDrag.x, tempY, "slime");
                     }
                 }
 
@@ -558,8 +554,8 @@ public partial class LevelController : MonoBehaviour
         {
             // The same X of four greenPower walks as above, covering at most 4 * greenPower - 3
             // cells.
-            int tempX = cellPositionWhenMouesDrag.x;
-            int tempY = cellPositionWhenMouesDrag.y;
+            int tempX = cellPositionWhenMouseDrag.x;
+            int tempY = cellPositionWhenMouseDrag.y;
             for (int i = 0; i < greenPower; i++)
             {
                 if (!allPositionsAvailable.Contains(new MathTools.IntVector2(tempX, tempY)))
@@ -572,7 +568,7 @@ public partial class LevelController : MonoBehaviour
                     if (_model._map[tempX, tempY] != null &&
                         _model._map[tempX, tempY].name.Contains("Zoony"))
                     {
-                        ShowParticlTest(tempX, tempY);
+                        ShowParticle(tempX, tempY);
                         SetZoonyAnimationZuperSelected(tempX, tempY, "map");
                         
                     }
@@ -580,7 +576,7 @@ public partial class LevelController : MonoBehaviour
                              _model._map[tempX, tempY].name.Contains("MushroomGrowing") &&
                              _model._mapOfGrowingObjects[tempX, tempY].name.Contains("Zoony"))
                     {
-                        ShowParticlTest(tempX, tempY);
+                        ShowParticle(tempX, tempY);
                         SetZoonyAnimationZuperSelected(tempX, tempY, "mushroom");
 
                     }
@@ -588,7 +584,7 @@ public partial class LevelController : MonoBehaviour
                              _model._map[tempX, tempY].name.Contains("SlimeGrowing") &&
                              _model._mapOfSlime[tempX, tempY].name.Contains("Zoony"))
                     {
-                        ShowParticlTest(tempX, tempY);
+                        ShowParticle(tempX, tempY);
                         SetZoonyAnimationZuperSelected(tempX, tempY, "slime");
                     }
 
@@ -600,8 +596,8 @@ public partial class LevelController : MonoBehaviour
             }
 
             // Walk toward smaller x and smaller y.
-            tempX = cellPositionWhenMouesDrag.x;
-            tempY = cellPositionWhenMouesDrag.y;
+            tempX = cellPositionWhenMouseDrag.x;
+            tempY = cellPositionWhenMouseDrag.y;
             for (int i = 0; i < greenPower; i++)
             {
                 if (!allPositionsAvailable.Contains(new MathTools.IntVector2(tempX, tempY)))
@@ -613,7 +609,7 @@ public partial class LevelController : MonoBehaviour
                     if (_model._map[tempX, tempY] != null &&
                         _model._map[tempX, tempY].name.Contains("Zoony"))
                     {
-                        ShowParticlTest(tempX, tempY);
+                        ShowParticle(tempX, tempY);
                         SetZoonyAnimationZuperSelected(tempX, tempY, "map");
                         
                     }
@@ -621,7 +617,7 @@ public partial class LevelController : MonoBehaviour
                         _model._map[tempX, tempY].name.Contains("MushroomGrowing") &&
                         _model._mapOfGrowingObjects[tempX, tempY].name.Contains("Zoony"))
                     {
-                        ShowParticlTest(tempX, tempY);
+                        ShowParticle(tempX, tempY);
                         SetZoonyAnimationZuperSelected(tempX, tempY, "mushroom");
 
                     }
@@ -629,7 +625,7 @@ public partial class LevelController : MonoBehaviour
                              _model._map[tempX, tempY].name.Contains("SlimeGrowing") &&
                              _model._mapOfSlime[tempX, tempY].name.Contains("Zoony"))
                     {
-                        ShowParticlTest(tempX, tempY);
+                        ShowParticle(tempX, tempY);
                         SetZoonyAnimationZuperSelected(tempX, tempY, "slime");
                     }
                 }
@@ -639,8 +635,8 @@ public partial class LevelController : MonoBehaviour
             }
 
             // Walk toward larger x and smaller y.
-            tempX = cellPositionWhenMouesDrag.x;
-            tempY = cellPositionWhenMouesDrag.y;
+            tempX = cellPositionWhenMouseDrag.x;
+            tempY = cellPositionWhenMouseDrag.y;
             for (int i = 0; i < greenPower; i++)
             {
                 if (!allPositionsAvailable.Contains(new MathTools.IntVector2(tempX, tempY)))
@@ -652,7 +648,7 @@ public partial class LevelController : MonoBehaviour
                     if (_model._map[tempX, tempY] != null &&
                         _model._map[tempX, tempY].name.Contains("Zoony"))
                     {
-                        ShowParticlTest(tempX, tempY);
+                        ShowParticle(tempX, tempY);
                         SetZoonyAnimationZuperSelected(tempX, tempY, "map");
 
                     }
@@ -660,7 +656,7 @@ public partial class LevelController : MonoBehaviour
                         _model._map[tempX, tempY].name.Contains("MushroomGrowing") &&
                         _model._mapOfGrowingObjects[tempX, tempY].name.Contains("Zoony"))
                     {
-                        ShowParticlTest(tempX, tempY);
+                        ShowParticle(tempX, tempY);
                         SetZoonyAnimationZuperSelected(tempX, tempY, "mushroom");
 
                     }
@@ -668,7 +664,7 @@ public partial class LevelController : MonoBehaviour
                              _model._map[tempX, tempY].name.Contains("SlimeGrowing") &&
                              _model._mapOfSlime[tempX, tempY].name.Contains("Zoony"))
                     {
-                        ShowParticlTest(tempX, tempY);
+                        ShowParticle(tempX, tempY);
                         SetZoonyAnimationZuperSelected(tempX, tempY, "slime");
                     }
                 }
@@ -678,8 +674,8 @@ public partial class LevelController : MonoBehaviour
             }
 
             // Walk toward smaller x and larger y.
-            tempX = cellPositionWhenMouesDrag.x;
-            tempY = cellPositionWhenMouesDrag.y;
+            tempX = cellPositionWhenMouseDrag.x;
+            tempY = cellPositionWhenMouseDrag.y;
             for (int i = 0; i < greenPower; i++)
             {
                 if (!allPositionsAvailable.Contains(new MathTools.IntVector2(tempX, tempY)))
@@ -691,7 +687,7 @@ public partial class LevelController : MonoBehaviour
                     if (_model._map[tempX, tempY] != null &&
                         _model._map[tempX, tempY].name.Contains("Zoony"))
                     {
-                        ShowParticlTest(tempX, tempY);
+                        ShowParticle(tempX, tempY);
                         SetZoonyAnimationZuperSelected(tempX, tempY, "map");
 
                     }
@@ -699,7 +695,7 @@ public partial class LevelController : MonoBehaviour
                         _model._map[tempX, tempY].name.Contains("MushroomGrowing") &&
                         _model._mapOfGrowingObjects[tempX, tempY].name.Contains("Zoony"))
                     {
-                        ShowParticlTest(tempX, tempY);
+                        ShowParticle(tempX, tempY);
                         SetZoonyAnimationZuperSelected(tempX, tempY, "mushroom");
 
                     }
@@ -707,7 +703,7 @@ public partial class LevelController : MonoBehaviour
                              _model._map[tempX, tempY].name.Contains("SlimeGrowing") &&
                              _model._mapOfSlime[tempX, tempY].name.Contains("Zoony"))
                     {
-                        ShowParticlTest(tempX, tempY);
+                        ShowParticle(tempX, tempY);
                         SetZoonyAnimationZuperSelected(tempX, tempY, "slime");
                     }
                 }

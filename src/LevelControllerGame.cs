@@ -45,7 +45,7 @@ public partial class LevelController
 
     public List<MathTools.IntVector2> allPositionsAvailable = new List<MathTools.IntVector2>();
     public List<MathTools.IntVector2> allPositionsSelected = new List<MathTools.IntVector2>();
-    public List<GameObject> allParticals = new List<GameObject>();
+    public List<GameObject> allParticles = new List<GameObject>();
 
     public GameObject CurrentZuperZoonyPro;
 
@@ -63,7 +63,7 @@ public partial class LevelController
     /// </summary>
     public static string LevelFileName()
     {
-        return "Map_" + MapController.mapNumber + "_Level_" + MapController.levelNumberVase;
+        return "Map_" + MapController.mapNumber + "_Level_" + MapController.levelNumber;
     }
 
     void Start()
@@ -108,7 +108,7 @@ public partial class LevelController
                 _model._map[node.nodeX, node.nodeY] = zoony;
         }
 
-        FBAManager.ins.LevelStart(MapController.mapNumber, MapController.levelNumberVase);
+        FBAManager.ins.LevelStart(MapController.mapNumber, MapController.levelNumber);
         SoundManager.ins.PlayGameBoardMusic();
     }
 
@@ -128,7 +128,7 @@ public partial class LevelController
         {
             MathTools.IntVector2 cell = CellUnderMouse();
             if (cell.CheckBounds(_model.level.levelWidth, _model.level.levelHeight))
-                ShowAvailableZoonyForSelecting2(cell);
+                SelectAvailableZoony(cell);
         }
         else if (Input.GetMouseButtonUp(0))
         {
@@ -250,14 +250,14 @@ public partial class LevelController
 
         allPositionsAvailable.Clear();
         allPositionsSelected.Clear();
-        allParticals.Clear();
+        allParticles.Clear();
         CurrentZuperZoonyPro = zuper;
         SoundManager.ins.TurnOnZuperZoonyStaffRaiseSound();
     }
 
     /// <summary>
     /// Marks the creature of the given layer ("map", "mushroom" or "slime") at (x, y) as ready
-    /// for the Zuper. ShowParticlTest records the cell and spawns its effect.
+    /// for the Zuper. ShowParticle records the cell and spawns its effect.
     /// </summary>
     void SetZoonyAnimationZuperSelected(int x, int y, string layer)
     {
@@ -285,7 +285,7 @@ public partial class LevelController
     {
         Debug.Log("GoToLooseByMoves");
         isLevelFinish = true;
-        FBAManager.ins.LevelFailed(MapController.mapNumber, MapController.levelNumberVase);
+        FBAManager.ins.LevelFailed(MapController.mapNumber, MapController.levelNumber);
         StartCoroutine(SoundManager.ins.PlayLoseMusic());
         retryLevelPanel.SetActive(true);
         UI_Manager_script.ins.ShowQuestsInRetryLevel();

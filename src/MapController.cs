@@ -13,7 +13,7 @@ public class MapController : MonoBehaviour
     /// The level being played, read by the board. Both are 1-based.
     /// </summary>
     public static int mapNumber;
-    public static int levelNumberVase;
+    public static int levelNumber;
 
     /// <summary>
     /// The map shown, 1-based.
@@ -53,8 +53,8 @@ public class MapController : MonoBehaviour
     {
         Debug.Log("MapController PlayLevel " + levelID);
         mapNumber = _mapNumber;
-        levelNumberVase = levelID;
-        PlayerInfoManager.ins.UpdateLastLevelPlayed(mapNumber, levelNumberVase);
+        levelNumber = levelID;
+        PlayerInfoManager.ins.UpdateLastLevelPlayed(mapNumber, levelNumber);
         PlayerInfoManager.ins.SaveLocalFile("LastLevelPlayed");
         SceneManager.LoadScene("GameBoard");
     }

@@ -360,27 +360,26 @@ public class PlayerInfoManager : MonoBehaviour
     }
 
     /// <summary>
-    /// levelIDWithStar is the star rating. Entries are stored as "levelID_rating", so level 12 with
+    /// star is the star rating. Entries are stored as "levelID_rating", so level 12 with
     /// 2 stars becomes "12_2". A new entry needs the map in the shape
     /// CheckLocalDatabaseForCompletedLevel expects, otherwise the map is rebuilt with FixLocalData
     /// first.
     /// </summary>
-    public void AddCompletedAndUpdateStarLevel(int mapID, int levelID, int levelIDWithStar)
+    public void AddCompletedAndUpdateStarLevel(int mapID, int levelID, int star)
     {
         Debug.Log("AddCompleteAndUpdateStarLevel");
 
-        int star = levelIDWithStar;
-        int starTemp = 0;
+        int storedStar = 0;
 
         bool levelExists = false;
-        int tempI = 0;
+        int storedIndex = 0;
         for (int i = 0; i < playerInfo.info.maps[mapID - 1].stars.Count; i++)
         {
             if (GetLevelIdForRankSystem(playerInfo.info.maps[mapID - 1].stars[i]) == levelID)
             {
                 levelExists = true;
-                starTemp = GetStar(playerInfo.info.maps[mapID - 1].stars[i]);
-                tempI = i;
+                storedStar = GetStar(playerInfo.info.maps[mapID - 1].stars[i]);
+                storedIndex = i;
                 break;
             }
         }
@@ -389,11 +388,11 @@ public class PlayerInfoManager : MonoBehaviour
         {
             // Any different rating replaces the stored one, lower ones included. The push uses the
             // entry's 1-based position.
-            if (starTemp != star)
+            if (storedStar != star)
             {
-                playerInfo.info.maps[mapID - 1].stars[tempI] = levelID + "_" + levelIDWithStar; // "2_1"
-                Debug.Log(tempI);
-                XLManager.ins.PushNewRankLevel(mapID, tempI + 1, (levelID + "_" + levelIDWithStar));
+                playerInfo.info.maps[mapID - 1].stars[storedIndex] = levelID + "_" + star; // "2_1"
+                Debug.Log(storedIndex);
+                XLManager.ins.PushNewRankLevel(mapID, storedIndex + 1, (levelID + "_" + star));
             }
         }
         else
@@ -402,11 +401,11 @@ public class PlayerInfoManager : MonoBehaviour
             {
                 Debug.Log("Data correct to push");
 
-                if (!playerInfo.info.maps[mapID - 1].completed.Contains(levelID) && !playerInfo.info.maps[mapID - 1].stars.Contains(levelID + "_" + levelIDWithStar))
+                if (!playerInfo.info.maps[mapID - 1].completed.Contains(levelID) && !playerInfo.info.maps[mapID - 1].stars.Contains(levelID + "_" + star))
                 {
                     playerInfo.info.maps[mapID - 1].completed.Add(levelID);
-                    playerInfo.info.maps[mapID - 1].stars.Add(levelID + "_" + levelIDWithStar);
-                    XLManager.ins.PushNewCompletedAndRankLevel(mapID, levelID, (levelID + "_" + levelIDWithStar));
+                    playerInfo.info.maps[mapID - 1].stars.Add(levelID + "_" + star);
+                    XLManager.ins.PushNewCompletedAndRankLevel(mapID, levelID, (levelID + "_" + star));
                 }
                 else
                 {
@@ -419,11 +418,11 @@ public class PlayerInfoManager : MonoBehaviour
                 FixLocalData(mapID - 1);
                 Debug.Log("Data fixed, pushing");
 
-                if (!playerInfo.info.maps[mapID - 1].completed.Contains(levelID) && !playerInfo.info.maps[mapID - 1].stars.Contains(levelID + "_" + levelIDWithStar))
+                if (!playerInfo.info.maps[mapID - 1].completed.Contains(levelID) && !playerInfo.info.maps[mapID - 1].stars.Contains(levelID + "_" + star))
                 {
                     playerInfo.info.maps[mapID - 1].completed.Add(levelID);
-                    playerInfo.info.maps[mapID - 1].stars.Add(levelID + "_" + levelIDWithStar);
-                    XLManager.ins.PushNewCompletedAndRankLevel(mapID, levelID, (levelID + "_" + levelIDWithStar));
+                    playerInfo.info.maps[mapID - 1].stars.Add(levelID + "_" + star);
+                    XLManager.ins.PushNewCompletedAndRankLevel(mapID, levelID, (levelID + "_" + star));
                 }
                 else
                 {

@@ -407,8 +407,6 @@ public class SoundManager : MonoBehaviour
     {
         isSwitchMusicWorking = true;
 
-        float volume = musicSource.volume; // current volume
-        
         while (musicSource.volume > 0)
         {
             musicSource.volume -= timeToSwichMusic;

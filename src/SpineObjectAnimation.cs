@@ -13,7 +13,7 @@ public class SpineObjectAnimation : MonoBehaviour
 
     int indexOfCategory;
 
-    int indexOfSpecialIdel;
+    int indexOfSpecialIdle;
     int countOfSpecialChildren;
     int indexOfSpecialChildren;
 
@@ -115,19 +115,19 @@ public class SpineObjectAnimation : MonoBehaviour
             if (startSpecialAnimation)
             {
                 skeletonAnimation.state.SetAnimation(0,
-                specialIdle[indexOfSpecialIdel]
+                specialIdle[indexOfSpecialIdle]
                 .objectIdleAnim[indexOfSpecialChildren].idleAnimation,
-                specialIdle[indexOfSpecialIdel]
+                specialIdle[indexOfSpecialIdle]
                 .objectIdleAnim[indexOfSpecialChildren].loop);
 
-                if (specialIdle[indexOfSpecialIdel]
+                if (specialIdle[indexOfSpecialIdle]
                 .objectIdleAnim[indexOfSpecialChildren].loop)
                 {
                     loopDone = false;
                     StartCoroutine(LoopingAnimation(Random.Range(
-                        specialIdle[indexOfSpecialIdel]
+                        specialIdle[indexOfSpecialIdle]
                         .objectIdleAnim[indexOfSpecialChildren].minimumDelay,
-                        specialIdle[indexOfSpecialIdel]
+                        specialIdle[indexOfSpecialIdle]
                         .objectIdleAnim[indexOfSpecialChildren].maximumDelay)));
                 }
                 else
@@ -196,8 +196,8 @@ public class SpineObjectAnimation : MonoBehaviour
     /// </summary>
     void GetIndexOfCurrentSpecialChild()
     {
-        indexOfSpecialIdel = Random.Range(0, specialIdle.Count);
-        countOfSpecialChildren = specialIdle[indexOfSpecialIdel].objectIdleAnim.Count;
+        indexOfSpecialIdle = Random.Range(0, specialIdle.Count);
+        countOfSpecialChildren = specialIdle[indexOfSpecialIdle].objectIdleAnim.Count;
         indexOfSpecialChildren = 0;
     }
 }

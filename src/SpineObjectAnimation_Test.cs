@@ -13,7 +13,7 @@ public class SpineObjectAnimationTest : MonoBehaviour
 
     int indexOfCategory;
 
-    int indexOfSpecialIdel;
+    int indexOfSpecialIdle;
     int countOfSpecialChildren;
     int indexOfSpecialChildren;
 
@@ -107,19 +107,19 @@ public class SpineObjectAnimationTest : MonoBehaviour
             if (startSpecialAnimation)
             {
                 skeletonAnimation.state.SetAnimation(0,
-                    specialIdle[indexOfSpecialIdel]
+                    specialIdle[indexOfSpecialIdle]
                         .objectIdleAnim[indexOfSpecialChildren].idleAnimation,
-                    specialIdle[indexOfSpecialIdel]
+                    specialIdle[indexOfSpecialIdle]
                         .objectIdleAnim[indexOfSpecialChildren].loop);
 
-                if (specialIdle[indexOfSpecialIdel]
+                if (specialIdle[indexOfSpecialIdle]
                     .objectIdleAnim[indexOfSpecialChildren].loop)
                 {
                     loopDone = false;
                     StartCoroutine(LoopingAnimation(Random.Range(
-                        specialIdle[indexOfSpecialIdel]
+                        specialIdle[indexOfSpecialIdle]
                             .objectIdleAnim[indexOfSpecialChildren].minimumDelay,
-                        specialIdle[indexOfSpecialIdel]
+                        specialIdle[indexOfSpecialIdle]
                             .objectIdleAnim[indexOfSpecialChildren].maximumDelay)));
                 }
                 else
@@ -204,8 +204,8 @@ public class SpineObjectAnimationTest : MonoBehaviour
     void GetIndexOfCurrentSpecialChild()
     {
         Debug.Log("SpineObjectAnimationTest : GetIndexOfCurrentSpecialChild");
-        indexOfSpecialIdel = Random.Range(0, specialIdle.Count);
-        countOfSpecialChildren = specialIdle[indexOfSpecialIdel].objectIdleAnim.Count;
+        indexOfSpecialIdle = Random.Range(0, specialIdle.Count);
+        countOfSpecialChildren = specialIdle[indexOfSpecialIdle].objectIdleAnim.Count;
         indexOfSpecialChildren = 0;
     }
 }

@@ -222,11 +222,11 @@ public class UI_Manager_script : MonoBehaviour
             // Counts a loss for difficulty before reloading the active scene by build index.
             case "Retry":
                 DifficultyManager.ins.IncreaseCountLose();
-                FBAManager.ins.LevelRestart(MapController.mapNumber, MapController.levelNumberVase);
+                FBAManager.ins.LevelRestart(MapController.mapNumber, MapController.levelNumber);
                 SceneManager.LoadScene(SceneManager.GetActiveScene().buildIndex);
                 break;
             case "BackToMapAfterStart":
-                FBAManager.ins.LevelQuit(MapController.mapNumber, MapController.levelNumberVase);
+                FBAManager.ins.LevelQuit(MapController.mapNumber, MapController.levelNumber);
                 // The flag is set before LoadScene, which in single mode completes later, so the
                 // map scene can read it.
                 PlayerInfoManager.ins.isBackToMap = true;
@@ -239,7 +239,7 @@ public class UI_Manager_script : MonoBehaviour
                 break;
             // The before-start path reports the level as not started rather than quit.
             case "BackToMapBeforeStart":
-                FBAManager.ins.LevelNotStarted(MapController.mapNumber, MapController.levelNumberVase);
+                FBAManager.ins.LevelNotStarted(MapController.mapNumber, MapController.levelNumber);
                 PlayerInfoManager.ins.isBackToMap = true;
                 SceneManager.LoadScene("_MainMap");
                 break;
@@ -282,7 +282,7 @@ public class UI_Manager_script : MonoBehaviour
     /// </summary>
     public void RetryFail()
     {
-        FBAManager.ins.LevelRestart(MapController.mapNumber, MapController.levelNumberVase);
+        FBAManager.ins.LevelRestart(MapController.mapNumber, MapController.levelNumber);
         SceneManager.LoadScene(SceneManager.GetActiveScene().buildIndex);
     }
 
@@ -373,7 +373,7 @@ public class UI_Manager_script : MonoBehaviour
     {
         manaGainObjectPL.transform.GetChild(0).GetComponent<TextMeshProUGUI>().text = _levelController._model.points.ToString();
 
-        levelNumberPLText.text = MapController.levelNumberVase.ToString();
+        levelNumberPLText.text = MapController.levelNumber.ToString();
 
         switch (QuestsManager.ins._questName)
         {
@@ -537,7 +537,7 @@ public class UI_Manager_script : MonoBehaviour
     /// </summary>
     public void ShowQuestsInRetryLevel()
     {
-        levelNumberRLText.text = MapController.levelNumberVase.ToString();
+        levelNumberRLText.text = MapController.levelNumber.ToString();
 
         switch (QuestsManager.ins._questName)
         {

@@ -15,7 +15,7 @@ public class XLCheckData : MonoBehaviour
         ins = this;
     }
 
-    public Dictionary<string, string> dataTest = new Dictionary<string, string>();
+    public Dictionary<string, string> statusReport = new Dictionary<string, string>();
 
     private void Update()
     {
@@ -39,15 +39,15 @@ public class XLCheckData : MonoBehaviour
     /// </summary>
     public int GetIdFromStars(string str)
     {
-        string numtoStr = string.Empty;
+        string idText = string.Empty;
         for (int i = 0; i < str.Length; i++)
         {
             if (str.Substring(i, 1) != "_")
-                numtoStr = numtoStr + str.Substring(i, 1);
+                idText = idText + str.Substring(i, 1);
             else
                 break;
         }
-        return int.Parse(numtoStr);
+        return int.Parse(idText);
     }
 
     /// <summary>
@@ -61,9 +61,9 @@ public class XLCheckData : MonoBehaviour
     {
         
         Debug.Log("FixLocalData");
-        // CheckLocalDatabase clears dataTest first and calls this at most once, so this key is
+        // CheckLocalDatabase clears statusReport first and calls this at most once, so this key is
         // added only once per check.
-        dataTest.Add("LocalMapData", "Wrong "+System.DateTime.Now.ToString());
+        statusReport.Add("LocalMapData", "Wrong "+System.DateTime.Now.ToString());
         // The count must be read before the lists are cleared, because it sets how many levels
         // stay open after the rebuild.
         int counter = PlayerInfoManager.ins.playerInfo.info.maps[mapNumber].open.Count;
@@ -96,7 +96,7 @@ public class XLCheckData : MonoBehaviour
     {
         // Clearing here also drops entries recorded by a server check that is still waiting for
         // replies.
-        dataTest.Clear();
+        statusReport.Clear();
         Debug.Log("CheckLocalDatabase " + mapNumber);
         bool isOpenLocalEqualToReference = true;
         bool isCompletedLocalEqualToReference = true;
@@ -260,7 +260,7 @@ public class XLCheckData : MonoBehaviour
         // Without a connection none of the three checks start, so no status report follows.
         if (!XLManager.ins.CheckConnection())
             return;
-        dataTest.Clear();
+        statusReport.Clear();
         // A round where a request failed left the other flags set; this round starts from none.
         isMapDone = isLastPlayDone = isZZLevelDataDone = false;
         // The three requests run at the same time. Their callbacks set the flags that Update waits
@@ -280,27 +280,27 @@ public class XLCheckData : MonoBehaviour
             Debug.Log("Map data get: " + getUserValueRes);
             // The value comes back wrapped under "result", and then again under the map's own key.
             Bundle resultData = getUserValueRes["result"];
-            Bundle MapKey_X = resultData[mapName];
+            Bundle mapData = resultData[mapName];
             bool isListOpenLocalEqualReference = true;  // we assume that data is equal
             bool isListCompletedLocalEqualReference = true;  // we assume that data is equal
             bool isListStarsLocalEqualReference = true;  // we assume that data is equal
-            if (MapKey_X.Has("LevelsOpened"))
+            if (mapData.Has("LevelsOpened"))
             {
                 Debug.Log("Has LevelsOpened");
-                Bundle LevelsOpened = MapKey_X["LevelsOpened"];
-                Dictionary<string, Bundle> pairs = LevelsOpened.AsDictionary();
+                Bundle LevelsOpened = mapData["LevelsOpened"];
+                Dictionary<string, Bundle> openedLevels = LevelsOpened.AsDictionary();
                 // The cloud count is matched against the local list, but each cloud entry is
                 // matched against the reference id at the same position, not against the local
                 // value.
-                if (pairs.Count == PlayerInfoManager.ins.playerInfo.info.maps[mapNumber].open.Count)
+                if (openedLevels.Count == PlayerInfoManager.ins.playerInfo.info.maps[mapNumber].open.Count)
                 {
-                    for (int i = 0; i < pairs.Count; i++)
+                    for (int i = 0; i < openedLevels.Count; i++)
                     {
                         // Cloud levels are keyed "Level_1", "Level_2" and so on, in play order. A
                         // gap in the numbering counts as a mismatch.
-                        if (pairs.ContainsKey("Level_" + (i + 1).ToString()))
+                        if (openedLevels.ContainsKey("Level_" + (i + 1).ToString()))
                         {
-                            if (pairs["Level_" + (i + 1).ToString()].AsInt(0) == MapController.ins._LEVELS_IDs[mapNumber].levelsID[i])
+                            if (openedLevels["Level_" + (i + 1).ToString()].AsInt(0) == MapController.ins._LEVELS_IDs[mapNumber].levelsID[i])
                             {
 
                             }
@@ -333,28 +333,28 @@ public class XLCheckData : MonoBehaviour
                 }
                 // With neither completed nor stars saved, the map is only valid while a single
                 // level is open.
-                if (!MapKey_X.Has("LevelsCompleted") && !MapKey_X.Has("LevelsStars"))
+                if (!mapData.Has("LevelsCompleted") && !mapData.Has("LevelsStars"))
                 {
-                    if (pairs.Count > 1)
+                    if (openedLevels.Count > 1)
                     {
                         Debug.Log("Delete Map because listStars does not exist");
                         DeleteMapUserAndRecreateIt(mapNumber + 1);
                         return;
                     }
                 }
-                else if (MapKey_X.Has("LevelsCompleted"))
+                else if (mapData.Has("LevelsCompleted"))
                 {
                     Debug.Log("Has LevelsCompleted");
-                    Bundle LevelsCompleted = MapKey_X["LevelsCompleted"];
-                    Dictionary<string, Bundle> pairs2 = LevelsCompleted.AsDictionary();
+                    Bundle LevelsCompleted = mapData["LevelsCompleted"];
+                    Dictionary<string, Bundle> completedLevels = LevelsCompleted.AsDictionary();
 
-                    if (pairs2.Count == PlayerInfoManager.ins.playerInfo.info.maps[mapNumber].completed.Count)
+                    if (completedLevels.Count == PlayerInfoManager.ins.playerInfo.info.maps[mapNumber].completed.Count)
                     {
-                        for (int i = 0; i < pairs2.Count; i++)
+                        for (int i = 0; i < completedLevels.Count; i++)
                         {
-                            if (pairs2.ContainsKey("Level_" + (i + 1).ToString()))
+                            if (completedLevels.ContainsKey("Level_" + (i + 1).ToString()))
                             {
-                                if (pairs2["Level_" + (i + 1).ToString()].AsInt(0) == MapController.ins._LEVELS_IDs[mapNumber].levelsID[i])
+                                if (completedLevels["Level_" + (i + 1).ToString()].AsInt(0) == MapController.ins._LEVELS_IDs[mapNumber].levelsID[i])
                                 {
 
                                 }
@@ -385,21 +385,21 @@ public class XLCheckData : MonoBehaviour
                     }
                     // Stars are only checked when LevelsCompleted exists, and a missing
                     // LevelsStars is accepted here.
-                    if (MapKey_X.Has("LevelsStars"))
+                    if (mapData.Has("LevelsStars"))
                     {
                         Debug.Log("Has LevelsStars");
-                        Bundle LevelsStars = MapKey_X["LevelsStars"];
-                        Dictionary<string, Bundle> pairs3 = LevelsStars.AsDictionary();
+                        Bundle LevelsStars = mapData["LevelsStars"];
+                        Dictionary<string, Bundle> starredLevels = LevelsStars.AsDictionary();
 
-                        if (pairs3.Count == PlayerInfoManager.ins.playerInfo.info.maps[mapNumber].stars.Count)
+                        if (starredLevels.Count == PlayerInfoManager.ins.playerInfo.info.maps[mapNumber].stars.Count)
                         {
-                            for (int i = 0; i < pairs3.Count; i++)
+                            for (int i = 0; i < starredLevels.Count; i++)
                             {
-                                if (pairs3.ContainsKey("Level_" + (i + 1).ToString()))
+                                if (starredLevels.ContainsKey("Level_" + (i + 1).ToString()))
                                 {
                                     // Each cloud star entry is an "id_stars" string, the same form
                                     // as the local stars list.
-                                    if (GetIdFromStars((string)pairs3["Level_" + (i + 1).ToString()]) == MapController.ins._LEVELS_IDs[mapNumber].levelsID[i])
+                                    if (GetIdFromStars(starredLevels["Level_" + (i + 1).ToString()]) == MapController.ins._LEVELS_IDs[mapNumber].levelsID[i])
                                     {
 
                                     }
@@ -456,7 +456,7 @@ public class XLCheckData : MonoBehaviour
                 // leave isMapDone false, so no status report is written in this round. This key is
                 // shared with DeleteMapUserAndRecreateIt, but only one of the two paths runs per
                 // check.
-                dataTest.Add("ServerMapData", "Map_" + (mapNumber + 1).ToString() + " NotExist " + System.DateTime.Now.ToString());
+                statusReport.Add("ServerMapData", "Map_" + (mapNumber + 1).ToString() + " NotExist " + System.DateTime.Now.ToString());
                 ReCreateMap(mapNumber);
             }
             else
@@ -471,7 +471,7 @@ public class XLCheckData : MonoBehaviour
         Debug.Log("DeleteMapUserAndRecreateIt");
         // Recorded before the login check, so the entry stays in the report even when nothing is
         // deleted.
-        dataTest.Add("ServerMapData", "Map_" + mapNumber.ToString() + " Wrong"+System.DateTime.Now.ToString());
+        statusReport.Add("ServerMapData", "Map_" + mapNumber.ToString() + " Wrong"+System.DateTime.Now.ToString());
         if (!XLCloudFeatures.IsGamerLoggedIn())
             return;/// I can not do more action without being authentified
         string mapName = "Map_" + (mapNumber).ToString();
@@ -562,7 +562,7 @@ public class XLCheckData : MonoBehaviour
             // This will almost always be a CotcException
             if (cotc_ex.ServerData["name"] == "KeyNotFound")
             {
-                dataTest.Add("LastPlay", "NotExist "+ System.DateTime.Now.ToString());
+                statusReport.Add("LastPlay", "NotExist "+ System.DateTime.Now.ToString());
                 // A missing key is filled from the last map and level played locally.
                 CopyLastLevelPlayed();
             }
@@ -609,7 +609,7 @@ public class XLCheckData : MonoBehaviour
             if (cotc_ex.ServerData["name"] == "KeyNotFound")
             {
                 // Only a missing key triggers a copy. Other errors leave isZZLevelDataDone false.
-                dataTest.Add("ZZLevelData", "NotExist " + System.DateTime.Now.ToString());
+                statusReport.Add("ZZLevelData", "NotExist " + System.DateTime.Now.ToString());
                 CopyZZLevelData();
             }
             else
@@ -670,13 +670,13 @@ public class XLCheckData : MonoBehaviour
         if (!XLCloudFeatures.IsGamerLoggedIn())
             return;/// I can not do more action without being authentified
         // An empty report means every checked entry matched, so no Status value is written.
-        if (dataTest.Count <= 0)
+        if (statusReport.Count <= 0)
         {
             Debug.Log("No error");
             return;
         }
         Bundle data = Bundle.CreateObject();
-        foreach (KeyValuePair<string, string> k in dataTest)
+        foreach (KeyValuePair<string, string> k in statusReport)
         {
             Debug.Log(k.Key);
             data[k.Key] = k.Value;

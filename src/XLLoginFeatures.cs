@@ -187,10 +187,10 @@ public static class XLLoginFeatures
                 Debug.Log("GamerLoggedIn == null");
             }
 
-            // When xtraLiftNotInit is set, offline-saved data is copied here once. Both flags are
+            // When xtraLifeNotInit is set, offline-saved data is copied here once. Both flags are
             // cleared so the copy does not repeat.
-            if(XLManager.ins.xtraLiftNotInit){
-                XLManager.ins.xtraLiftNotInit = false;
+            if(XLManager.ins.xtraLifeNotInit){
+                XLManager.ins.xtraLifeNotInit = false;
                 if(PlayerPrefs.GetInt("WasOffline") == 1){ // if there was offline data
                     Debug.Log("Copy Data after connect to the internet");
                     XLManager.ins.CopyDataFunction(); // call to copy

@@ -21,7 +21,7 @@ public class XLManager : MonoBehaviour
     /// Set when a login found no connection. The session resumed once it is back clears it and
     /// copies up what was saved offline.
     /// </summary>
-    public bool xtraLiftNotInit;
+    public bool xtraLifeNotInit;
 
     private bool wasOnline;
     private int pendingPulls;
@@ -57,7 +57,7 @@ public class XLManager : MonoBehaviour
     void Update()
     {
         bool online = CheckConnection();
-        if (online && !wasOnline && xtraLiftNotInit && !XLCloudFeatures.IsGamerLoggedIn())
+        if (online && !wasOnline && xtraLifeNotInit && !XLCloudFeatures.IsGamerLoggedIn())
         {
             Debug.Log("XLManager connection is back");
             Login();
@@ -88,7 +88,7 @@ public class XLManager : MonoBehaviour
         if (!CheckConnection())
         {
             Debug.Log("There is no internet");
-            xtraLiftNotInit = true;
+            xtraLifeNotInit = true;
             return;
         }
 

@@ -21,10 +21,10 @@ public class ZoonyAnimation : MonoBehaviour
     bool loopDoneForOneAnim;
     public SkeletonAnimation skeletonAnimation;
 
-    const int BlinkTrack = 0;
+    const int IdleTrack = 0;
 
     int indexOfCategory;
-    int indexOfSpecialIdel;
+    int indexOfSpecialIdle;
 
     [Header("Time to get spec anim")]
     public float minTime;
@@ -47,7 +47,7 @@ public class ZoonyAnimation : MonoBehaviour
     bool startSpecialAnimation;
 
     bool stop;
-    int counterSpecialIdel;
+    int counterSpecialIdle;
     bool moveStep;
     bool loopDone = true;
     void Awake()
@@ -76,7 +76,7 @@ public class ZoonyAnimation : MonoBehaviour
                 indexOfCategory = UnityEngine.Random.Range(0, idleBase.Count);
                 // When the timer expires, HandleComplete indexes this entry, so specialIdle needs
                 // at least one non-empty sequence by then.
-                indexOfSpecialIdel = UnityEngine.Random.Range(0, specialIdle.Count);
+                indexOfSpecialIdle = UnityEngine.Random.Range(0, specialIdle.Count);
                 // With several entries, index starts at -1 so the first Complete advances it to 0.
                 // With one entry, StartOneAnimation plays index 0 directly. A zoony moved before
                 // this point has had ReStart, whose handler and index are dropped here.
@@ -99,7 +99,7 @@ public class ZoonyAnimation : MonoBehaviour
             GetComponent<ZoonyTrackAnimation>().StartTrack();
         }
         if (isSleeping)
-            StartCoroutine(Slepping());
+            StartCoroutine(Sleeping());
     }
 
     /// <summary>
@@ -126,7 +126,7 @@ public class ZoonyAnimation : MonoBehaviour
     /// The fixed 1.8 s wait stands in for the length of the transition. loop is set before
     /// switching, so sleepLoop repeats.
     /// </summary>
-    public IEnumerator Slepping()
+    public IEnumerator Sleeping()
     {
         skeletonAnimation.AnimationName = "wake_sleep_trans";
         yield return new WaitForSeconds(1.8f);
@@ -170,7 +170,7 @@ public class ZoonyAnimation : MonoBehaviour
         }
         if (LevelController.ins.NumberOfAvailablePositionOnMap() <= 4)
         {
-            skeletonAnimation.state.SetAnimation(0, "idle_wow", false);
+            skeletonAnimation.state.SetAnimation(IdleTrack, "idle_wow", false);
             return;
         }
         // While a looping entry is being held, loopDone is false, so completions leave the current
@@ -179,11 +179,11 @@ public class ZoonyAnimation : MonoBehaviour
         {
             if (startSpecialAnimation)
             {
-                skeletonAnimation.state.SetAnimation(0, specialIdle[indexOfSpecialIdel].zoonyIdleAnim[counterSpecialIdel].idleAnimation, specialIdle[indexOfSpecialIdel].zoonyIdleAnim[counterSpecialIdel].loop);
-                if (specialIdle[indexOfSpecialIdel].zoonyIdleAnim[counterSpecialIdel].loop)
+                skeletonAnimation.state.SetAnimation(IdleTrack, specialIdle[indexOfSpecialIdle].zoonyIdleAnim[counterSpecialIdle].idleAnimation, specialIdle[indexOfSpecialIdle].zoonyIdleAnim[counterSpecialIdle].loop);
+                if (specialIdle[indexOfSpecialIdle].zoonyIdleAnim[counterSpecialIdle].loop)
                 {
                     loopDone = false;
-                    StartCoroutine(LoopingAnimation(UnityEngine.Random.Range(specialIdle[indexOfSpecialIdel].zoonyIdleAnim[counterSpecialIdel].minimumDelay, specialIdle[indexOfSpecialIdel].zoonyIdleAnim[counterSpecialIdel].maximumDelay)));
+                    StartCoroutine(LoopingAnimation(UnityEngine.Random.Range(specialIdle[indexOfSpecialIdle].zoonyIdleAnim[counterSpecialIdle].minimumDelay, specialIdle[indexOfSpecialIdle].zoonyIdleAnim[counterSpecialIdle].maximumDelay)));
                 }
                 else
                 {
@@ -194,10 +194,10 @@ public class ZoonyAnimation : MonoBehaviour
                 // After the last entry of the special sequence, the counter wraps, the timer is
                 // stopped and reseeded, and the next normal idle restarts the countdown. Example:
                 // minTime 5, maxTime 10 gives 5 to 10 s of idling before the next special run.
-                counterSpecialIdel += 1;
-                if (counterSpecialIdel == specialIdle[indexOfSpecialIdel].zoonyIdleAnim.Count)
+                counterSpecialIdle += 1;
+                if (counterSpecialIdle == specialIdle[indexOfSpecialIdle].zoonyIdleAnim.Count)
                 {
-                    counterSpecialIdel = 0;
+                    counterSpecialIdle = 0;
                     startSpecialAnimation = false;
                     startTimer = false;
                     timer = UnityEngine.Random.Range(minTime, maxTime);
@@ -214,7 +214,7 @@ public class ZoonyAnimation : MonoBehaviour
                     index = 0;
                 }
 
-                skeletonAnimation.state.SetAnimation(0, idleBase[indexOfCategory].zoonyIdleAnim[index].idleAnimation, idleBase[indexOfCategory].zoonyIdleAnim[index].loop);
+                skeletonAnimation.state.SetAnimation(IdleTrack, idleBase[indexOfCategory].zoonyIdleAnim[index].idleAnimation, idleBase[indexOfCategory].zoonyIdleAnim[index].loop);
                 if (idleBase[indexOfCategory].zoonyIdleAnim[index].loop)
                 {
                     loopDone = false;
@@ -241,10 +241,10 @@ public class ZoonyAnimation : MonoBehaviour
     void StartOneAnimation()
     {
         Debug.Log("StartOneAnimation");
-        skeletonAnimation.state.SetAnimation(0, idleBase[indexOfCategory].zoonyIdleAnim[index].idleAnimation, idleBase[indexOfCategory].zoonyIdleAnim[index].loop);
+        skeletonAnimation.state.SetAnimation(IdleTrack, idleBase[indexOfCategory].zoonyIdleAnim[index].idleAnimation, idleBase[indexOfCategory].zoonyIdleAnim[index].loop);
         // Stop keeps the handler of a one-entry category, so it is added only once.
         skeletonAnimation.state.Complete -= HandleComplete;
-        skeletonAnimation.state.Complete += HandleComplete; ;
+        skeletonAnimation.state.Complete += HandleComplete;
     }
     /// <summary>
     /// Sets the stop flag, which makes HandleComplete return before changing anything.
@@ -269,7 +269,7 @@ public class ZoonyAnimation : MonoBehaviour
         {
             skeletonAnimation.loop = false;
             index = -1;
-            skeletonAnimation.state.SetAnimation(0, "idle_2", false);
+            skeletonAnimation.state.SetAnimation(IdleTrack, "idle_2", false);
             skeletonAnimation.state.Complete += HandleComplete;
         }
         else
@@ -282,8 +282,8 @@ public class ZoonyAnimation : MonoBehaviour
     /// </summary>
     public void NoPathAnimation()
     {
-        skeletonAnimation.state.SetAnimation(0, "shakeHead", false);
-        Invoke("ReStart", skeletonAnimation.state.GetCurrent(0).AnimationEnd);
+        skeletonAnimation.state.SetAnimation(IdleTrack, "shakeHead", false);
+        Invoke("ReStart", skeletonAnimation.state.GetCurrent(IdleTrack).AnimationEnd);
     }
     #region Slime Zoony
     /// <summary>
@@ -295,11 +295,11 @@ public class ZoonyAnimation : MonoBehaviour
         skeletonAnimation.state.Complete -= HandleComplete;
         skeletonAnimation.state.Complete += HandleSlimeComplete;
         indexForSlime = 0;
-        skeletonAnimation.state.SetAnimation(0, slimeAnim[indexForSlime].idleAnimation, slimeAnim[indexForSlime].loop);
+        skeletonAnimation.state.SetAnimation(IdleTrack, slimeAnim[indexForSlime].idleAnimation, slimeAnim[indexForSlime].loop);
         if (slimeAnim[indexForSlime].loop)
         {
             loopDoneForSlime = false;
-            StartCoroutine(LoopingSLimeAnimation(UnityEngine.Random.Range(slimeAnim[indexForSlime].minimumDelay, slimeAnim[indexForSlime].maximumDelay)));
+            StartCoroutine(LoopingSlimeAnimation(UnityEngine.Random.Range(slimeAnim[indexForSlime].minimumDelay, slimeAnim[indexForSlime].maximumDelay)));
         }
         else
         {
@@ -323,11 +323,11 @@ public class ZoonyAnimation : MonoBehaviour
     {
         if (loopDoneForSlime)
         {
-            skeletonAnimation.state.SetAnimation(0, slimeAnim[indexForSlime].idleAnimation, slimeAnim[indexForSlime].loop);
+            skeletonAnimation.state.SetAnimation(IdleTrack, slimeAnim[indexForSlime].idleAnimation, slimeAnim[indexForSlime].loop);
             if (slimeAnim[indexForSlime].loop)
             {
                 loopDoneForSlime = false;
-                StartCoroutine(LoopingSLimeAnimation(UnityEngine.Random.Range(slimeAnim[indexForSlime].minimumDelay, slimeAnim[indexForSlime].maximumDelay)));
+                StartCoroutine(LoopingSlimeAnimation(UnityEngine.Random.Range(slimeAnim[indexForSlime].minimumDelay, slimeAnim[indexForSlime].maximumDelay)));
             }
             else
             {
@@ -340,7 +340,7 @@ public class ZoonyAnimation : MonoBehaviour
             }
         }
     }
-    IEnumerator LoopingSLimeAnimation(float randomTime)
+    IEnumerator LoopingSlimeAnimation(float randomTime)
     {
         yield return new WaitForSeconds(randomTime);
         loopDoneForSlime = true;

@@ -15,7 +15,7 @@ public class ZoonyTrackAnimation : MonoBehaviour
     public const int BlinkTrack = 1;
     public float minTime;
     public float maxTime;
-    public List<TrcakAniamtion> trackAnimation;
+    public List<TrackAnimation> trackAnimation;
 
     void Awake()
     {
@@ -59,7 +59,7 @@ public class ZoonyTrackAnimation : MonoBehaviour
 }
 
 [System.Serializable]
-public class TrcakAniamtion
+public class TrackAnimation
 {
     [SpineAnimation] public string blinkAnimation;
     public bool loop;

@@ -149,9 +149,9 @@ public class BoardTests : GameTest
         Drag(zuper, cells);
         Assert.Equal(new[] { "zuperZoonyStaffRaise" }, staff.played);
         Assert.Equal(marked, Marked());
-        Assert.Equal(Board.allPositionsSelected.Count, Board.allParticals.Count);
-        Assert.All(Board.allParticals, p => Assert.Equal("PFX_P_Match_v1_" + color + "(Clone)", p.name));
-        Assert.Equal(Cells(Board.allPositionsSelected), Cells(Board.allParticals.Select(p => new IntVector2((int)p.transform.position.x, (int)p.transform.position.y))));
+        Assert.Equal(Board.allPositionsSelected.Count, Board.allParticles.Count);
+        Assert.All(Board.allParticles, p => Assert.Equal("PFX_P_Match_v1_" + color + "(Clone)", p.name));
+        Assert.Equal(Cells(Board.allPositionsSelected), Cells(Board.allParticles.Select(p => new IntVector2((int)p.transform.position.x, (int)p.transform.position.y))));
         Assert.False(staff.isPlaying);
         Assert.Equal(LevelController.ActionState.None, Board._actionState);
     }
@@ -167,7 +167,7 @@ public class BoardTests : GameTest
         Drag(zuper, cells);
         Assert.Equal(available, Cells(Board.allPositionsAvailable));
         Assert.Equal(selected, Cells(Board.allPositionsSelected));
-        Assert.Equal(selected.Split(' ').Length, Board.allParticals.Count);
+        Assert.Equal(selected.Split(' ').Length, Board.allParticles.Count);
     }
 
     [Fact]

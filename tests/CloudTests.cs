@@ -124,7 +124,7 @@ public class CloudTests : GameTest
             EngineHost.SetInternetReachability(NetworkReachability.NotReachable);
             File.Delete(Path.Combine(data, "fileData"));
             Start();
-            Assert.True(XLManager.ins.xtraLiftNotInit);
+            Assert.True(XLManager.ins.xtraLifeNotInit);
             Assert.Equal(1, PlayerPrefs.GetInt("CopyData"));
         }
         else
@@ -137,7 +137,7 @@ public class CloudTests : GameTest
         Assert.Equal(TwoOpen, Server("Map_1"));
         Assert.Single(Regex.Matches(Log, "XLManager CopyDataFunction"));
         Assert.Equal(0, PlayerPrefs.GetInt("CopyMap") + PlayerPrefs.GetInt("CopyData") + PlayerPrefs.GetInt("WasOffline"));
-        Assert.False(XLManager.ins.xtraLiftNotInit);
+        Assert.False(XLManager.ins.xtraLifeNotInit);
     }
 
     [Theory]

@@ -12,7 +12,7 @@ public class HostTests : GameTest
         Do("click Level_1 Button.onClick", "frames 5");
         Assert.Equal("GameBoard", SceneManager.GetActiveScene().name);
         Assert.Equal(1, MapController.mapNumber);
-        Assert.Equal(1, MapController.levelNumberVase);
+        Assert.Equal(1, MapController.levelNumber);
         Assert.NotNull(LevelController.ins._model);
     }
 }

@@ -91,10 +91,10 @@ public class ProgressTests : GameTest
     [Fact]
     public void LevelButtonRecordsTheLevelAndLoadsTheBoard()
     {
-        MapController.mapNumber = MapController.levelNumberVase = 0;
+        MapController.mapNumber = MapController.levelNumber = 0;
         Do("click Level_1 Button.onClick", "frames 5");
         Assert.Equal("GameBoard", SceneManager.GetActiveScene().name);
-        Assert.Equal((1, 1), (MapController.mapNumber, MapController.levelNumberVase));
+        Assert.Equal((1, 1), (MapController.mapNumber, MapController.levelNumber));
         Assert.Contains("\"lastMapPlayed\":1,\"lastLevelPlayed\":1", FileData);
         Assert.Contains("LevelController : Start Map_1_Level_1", Log);
     }
@@ -168,7 +168,7 @@ public class ProgressTests : GameTest
         string before = MapText();
         XLCheckData.ins.CheckLocalDatabase(0);
         Assert.Equal(fixedTo ?? before, MapText());
-        Assert.Equal(fixedTo != null, XLCheckData.ins.dataTest.ContainsKey("LocalMapData"));
+        Assert.Equal(fixedTo != null, XLCheckData.ins.statusReport.ContainsKey("LocalMapData"));
         if (fixedTo != null)
             Assert.Contains("\"open\":[" + fixedTo.Split('|')[0] + "]", FileData);
     }
